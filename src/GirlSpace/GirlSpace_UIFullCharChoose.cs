@@ -1,0 +1,97 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine.UI;
+
+namespace GirlSpace
+{
+	public class GirlSpace_UIFullCharChoose : MonoBehaviour {
+		public GameObject context;
+		public GameObject _buttonPrefabs;
+		public GameObject _panelExits;
+		private List<GirlSpace_TileChooseChar> allButton;
+
+		
+		void OnEnable()	{
+			GirlSpace_Camera mySetting = Camera.main.GetComponent<GirlSpace_Camera>();
+			if (mySetting != null)
+			{
+				mySetting.isAlowRotate = false;
+				mySetting.isAlowZoom = false;
+			}
+		}	
+
+		IEnumerator Start () {
+			_panelExits.SetActive (false);
+			context.SetActive(false);
+
+			while (!GirlSpace_ManagerData.dataOK) {
+				yield return null;
+			}
+			context.SetActive(true);
+			ShowData ();
+		}
+
+		
+		void OnGUI () {
+			if (Input.GetKeyDown (KeyCode.Escape)) {
+				_panelExits.SetActive (true);
+			}
+		}
+
+
+		public void Quit()
+		{
+			Application.Quit ();
+		}
+
+		public void Reutrn(){
+			_panelExits.SetActive (false);
+		}
+		
+		public void Show()
+		{
+			context.SetActive(true);
+			ShowData();
+		}
+		
+		public void Hide()
+		{
+			context.SetActive(false);
+		}
+		
+		private Manager.IDataJSON infoMaid;
+		private Vector2 _oldPos;
+		private int indexNow;
+		private bool _isStarted;
+		private void ShowData()
+		{
+			infoMaid = GirlSpace_ManagerData.dataListWaifu;
+			if (infoMaid == null || !infoMaid.hasExits)
+				return;
+			allButton = new List<GirlSpace_TileChooseChar> ();
+			allButton.Add (_buttonPrefabs.GetComponent<GirlSpace_TileChooseChar> ());
+
+			RectTransform rectMask = context.transform.FindChild("Viewport/Content") as RectTransform;
+			RectTransform rectTransform = rectMask.parent as RectTransform;
+			rectMask.sizeDelta = new Vector2(rectTransform.rect.width / 3.3f * infoMaid.data["data"].Count, rectTransform.rect.height);
+
+			rectMask.anchoredPosition = rectTransform.anchoredPosition - Vector2.right * rectMask.rect.width/2 + Vector2.up * (rectTransform.rect.height/2);
+
+			for (int i = 1; i < infoMaid.data["data"].Count; i++) {
+				GameObject go =  (GameObject)Instantiate(_buttonPrefabs);
+				go.transform.SetParent(_buttonPrefabs.transform.parent);
+				allButton.Add (go.GetComponent<GirlSpace_TileChooseChar> ());
+			}
+
+			int index = 0;
+			foreach (SimpleJSON.JSONNode archivement in infoMaid.data["data"].Childs) {
+				allButton[index].Init(archivement["name"].Value, index);
+				index++;
+			}
+		}
+
+
+
+	}
+}

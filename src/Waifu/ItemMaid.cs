@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using Manager;
+using SimpleJSON;
+using UnityEngine;
+
+namespace Waifu
+{
+	public class ItemMaid : MonoBehaviour, IItemMaid
+	{
+		[SerializeField]
+		private int _extent = 10;
+
+		[SerializeField]
+		private TypeOutfit _typeOutfit;
+
+		private string _lastParamBlenShapeChange;
+
+		private SkinnedMeshRenderer _skinFirst;
+
+		private string[] _nameBlendShape;
+
+		private int _lastIndexparamChange = -1;
+
+		private Renderer[] render;
+
+		public GameObject gameObjectItem
+		{
+			get
+			{
+				return base.gameObject;
+			}
+		}
+
+		public SkinnedMeshRenderer skinMeshRender
+		{
+			get
+			{
+				return base.GetComponentInChildren<SkinnedMeshRenderer>();
+			}
+		}
+
+		public TypeOutfit typeOutfit
+		{
+			get
+			{
+				return this._typeOutfit;
+			}
+		}
+
+		public string nameOutfit
+		{
+			get
+			{
+				return base.name;
+			}
+		}
+
+		public void DestroyItem(IMaid maid)
+		{
+			UnityEngine.Object.DestroyImmediate(base.gameObject);
+		}
+
+		public void HideShowItem(IMaid maid, bool isShow = true)
+		{
+			if (this.render != null)
+			{
+				Renderer[] renderers = this.render;
+				for (int i = 0; i < renderers.Length; i++)
+				{
+					renderers[i].enabled = isShow;
+				}
+			}
+		}
+
+		public virtual void SetCorectParaBlendShape()
+		{
+			this._skinFirst = base.GetComponentInChildren<SkinnedMeshRenderer>();
+			bool hasSkin = this._skinFirst != null;
+			if (hasSkin)
+			{
+				Mesh sharedMesh = this._skinFirst.sharedMesh;
+				this._nameBlendShape = new string[sharedMesh.blendShapeCount];
+				for (int i = 0; i < sharedMesh.blendShapeCount; i++)
+				{
+					this._nameBlendShape[i] = sharedMesh.GetBlendShapeName(i);
+				}
+			}
+		}
+
+		private void SynsParamBody(EnumParaBlendbody _type, float _param)
+		{
+			bool isLast = _type.ToString() == this._lastParamBlenShapeChange;
+			if (isLast)
+			{
+				this._skinFirst.SetBlendShapeWeight(this._lastIndexparamChange, _param + (float)this._extent);
+			}
+			else
+			{
+				for (int i = 0; i < this._nameBlendShape.Length; i++)
+				{
+					bool matches = _type.ToString() == this._nameBlendShape[i];
+					if (matches)
+					{
+						this._lastIndexparamChange = i;
+						this._lastParamBlenShapeChange = this._nameBlendShape[i];
+						this.SynsParamBody(_type, _param);
+						break;
+					}
+				}
+			}
+		}
+
+		public virtual void Init(IItemMaidManager manager)
+		{
+			Hair_Clothes.TBoneHair boneHair = base.transform.GetComponentInChildren<Hair_Clothes.TBoneHair>();
+			bool hasBoneHair = boneHair != null;
+			if (hasBoneHair)
+			{
+				bool isHair = boneHair._isHair;
+				if (isHair)
+				{
+					boneHair.Init(manager.maid.tBodyHitHair);
+				}
+				else
+				{
+					boneHair.Init(manager.maid.tBodyHitClothes);
+				}
+			}
+			this.render = base.transform.GetComponentsInChildren<Renderer>();
+			this.SetCorectParaBlendShape();
+			bool hasMaid = manager.maid != null;
+			if (hasMaid)
+			{
+				Dictionary<string, float> paraBlendShape = manager.maid.bodymaid.paraBlendShape;
+				bool synced = false;
+				foreach (EnumParaBlendbody enumParaBlendbody in Enum.GetValues(typeof(EnumParaBlendbody)))
+				{
+					for (int j = 0; j < this._nameBlendShape.Length; j++)
+					{
+						bool matches = this._nameBlendShape[j] == enumParaBlendbody.ToString();
+						if (matches)
+						{
+							this.SynsParamBody(enumParaBlendbody, paraBlendShape[this._nameBlendShape[j]]);
+							synced = true;
+						}
+					}
+				}
+				if (synced)
+				{
+					manager.maid.bodymaid.eventChangeParamBody += new TwoParamMethod<EnumParaBlendbody, float>(this.SynsParamBody);
+				}
+			}
+			else
+			{
+				Debug.LogError("Object is Null " + this.name);
+			}
+		}
+	}
+}
