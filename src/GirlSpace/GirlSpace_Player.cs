@@ -70,7 +70,7 @@ namespace GirlSpace
 
             _modelTrans = transform;
 			_headDectedPathTrans = new GameObject ("Run").transform;
-			Camera.main.GetComponent<GirlSpace_Camera>()._lookAtTarget = _headDectedPathTrans;
+			Camera.main.GetComponent<GamePlay.CameraCharacter>()._lookAtTarget = _headDectedPathTrans;
 			_headDectedPathTrans.transform.position = transform.position;
 
 			IMoving iMoving = gameObject.AddComponent<GirlSpace_PlayerMoving>();

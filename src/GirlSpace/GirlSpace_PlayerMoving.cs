@@ -50,7 +50,7 @@ namespace GirlSpace
 
 		private IEnumerator UpSpeed()
 		{
-			while (isready && _speedMoveHorizontal < 1f) {
+			while (isready && _speedNow < 1f) {
 				yield return new WaitForSeconds(1f);
 				_speedNow += 0.1f;
 			}

@@ -107,7 +107,7 @@ namespace GirlSpace
 			Camera cam = Camera.main;
 			if (cam != null)
 			{
-				GirlSpace_Camera myCam = cam.GetComponent<GirlSpace_Camera>();
+				GamePlay.CameraCharacter myCam = cam.GetComponent<GamePlay.CameraCharacter>();
 				if (myCam != null)
 				{
 					myCam.isAlowRotate = true;

@@ -13,7 +13,7 @@ namespace GirlSpace
 
 		
 		void OnEnable()	{
-			GirlSpace_Camera mySetting = Camera.main.GetComponent<GirlSpace_Camera>();
+			GamePlay.CameraCharacter mySetting = Camera.main.GetComponent<GamePlay.CameraCharacter>();
 			if (mySetting != null)
 			{
 				mySetting.isAlowRotate = false;

@@ -4,13 +4,6 @@ using UnityEngine;
 
 namespace Hair_Clothes
 {
-	public enum HairMode
-	{
-		non,
-		hair,
-		skrt,
-		ribbon
-	}
 	public class THair1
 	{
 		public HairMode Mode = HairMode.hair;

@@ -254,7 +254,6 @@ namespace Manager
                 {
                     _path = "file:///" + _path;
                 }
-                WWW www = new WWW(_path);
                 www = new WWW(_path);
                 yield return www;
                 if (string.IsNullOrEmpty(www.error))
@@ -323,7 +322,7 @@ namespace Manager
             }
             if (callback != null)
             {
-                callback(_listErr != null, _listErr);
+                callback(_listErr == null, _listErr);
             }
         }
         IEnumerator IE_LoadSing(string _name, OneParamMethod<bool> callback = null)

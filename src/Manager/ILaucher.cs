@@ -3,7 +3,6 @@
  * from a path, and loads the map.
  */
 using UnityEngine;
-using MiniJSON;
 using SimpleJSON;
 using System.Net.NetworkInformation;
 

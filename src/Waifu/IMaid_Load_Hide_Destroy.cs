@@ -7,7 +7,7 @@ using UnityEngine;
 namespace Waifu{
 	public interface IMaid_Load_Hide_Destroy {
 		void Init(IMaid maid, IItemMaidManager managerItem);
-		void ReplaceThisMaid(string nameNewMaid, TwoParamMethod<bool,Object> newMaid);
+		void ReplaceThisMaid(string nameNewMaid, TwoParamMethod<bool,Object> newMaid = null);
 		void HideMaidAndAllItem(bool isShow = false);
 		void DestroyMaidAndAllItem(IMaid maidDestroy);
 	}

@@ -49,7 +49,7 @@ namespace Waifu{
         /// dữ liệu user dẫn tới maid mới
         /// </summary>
         /// <param name="nameNewMaid"></param>
-		public void ReplaceThisMaid(string nameNewMaid,TwoParamMethod<bool,Object> newMaid){
+		public void ReplaceThisMaid(string nameNewMaid,TwoParamMethod<bool,Object> newMaid = null){
             //tải assetbundle của maid
             MaidUserDefine mDefineNew = new MaidUserDefine(nameNewMaid);
             newMaidCallbackResuilt = newMaid;
@@ -64,15 +64,10 @@ namespace Waifu{
 		/// <param name="data">Data chứa maid mới tải.</param>
 		void CallBack_ReplaceThisMaid(bool isOK, Object data){
 
-            if(newMaidCallbackResuilt != null)
-            {
-                // This runs before the instance is made, so the caller receives the loaded prefab
-                // object, not the spawned maid.
-                newMaidCallbackResuilt(isOK,data);
-            }
+            GameObject goMaid = null;
 			if(isOK){
 
-                GameObject goMaid = GameObject.Instantiate(data as GameObject) as GameObject;
+                goMaid = GameObject.Instantiate(data as GameObject) as GameObject;
                 Maid maid2 = goMaid.GetComponent<Maid>();
                 goMaid.name = maid2._name;
                 // The pose comes from Init, so a maid moved after Init is replaced at its old
@@ -82,6 +77,11 @@ namespace Waifu{
                 Maid.mainMaid = maid2;
                 DestroyMaidAndAllItem(maidCurent);
 			}
+            if(newMaidCallbackResuilt != null)
+            {
+                // Runs after the spawn, so the caller receives the spawned maid (false where the load failed).
+                newMaidCallbackResuilt(isOK,goMaid);
+            }
 		}
 
         //ẩn maid hoặc những item 

@@ -3,7 +3,6 @@
  * can be morphed. A list of these entries is what IMorph.Blend takes.
  */
 using UnityEngine;
-using MiniJSON;
 namespace Waifu
 {
     /// <summary>

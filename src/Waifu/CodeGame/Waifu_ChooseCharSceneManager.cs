@@ -1,5 +1,4 @@
 using Hair_Clothes;
-using UI;
 using UnityEngine;
 
 namespace Waifu.CodeGame
@@ -11,6 +10,9 @@ namespace Waifu.CodeGame
         {
             var _panelCamera = Camera.main.gameObject.AddComponent<Waifu_CameraChooseChar>();
             _panelCamera.Init();
+            GamePlay.UserInputManager.Init();
+            GamePlay.UserInputManager.event_UserSpinTwoFinger += _panelCamera.Zoom;
+            GamePlay.UserInputManager.event_UserDragSingleOut += _panelCamera.Rotate;
             HeadLookController.active = true;
         }
 

@@ -1,0 +1,32 @@
+// Stands in for Unity's engine: SceneManager, Scene and AsyncOperation (scenes are built by host-registered builders).
+namespace UnityEngine.SceneManagement
+{
+    public struct Scene
+    {
+        public string name { get; internal set; }
+    }
+
+    public static class SceneManager
+    {
+        public static void LoadScene(string sceneName) { PlayerLoop.pendingScene = sceneName; }
+        public static AsyncOperation LoadSceneAsync(string sceneName)
+        {
+            var op = new AsyncOperation { _scene = sceneName };
+            PlayerLoop.asyncLoads.Add(op);
+            return op;
+        }
+        public static Scene GetActiveScene() { return new Scene { name = PlayerLoop.sceneName }; }
+        public static Scene GetSceneAt(int index) { return GetActiveScene(); }
+    }
+}
+
+namespace UnityEngine
+{
+    public class AsyncOperation : YieldInstruction
+    {
+        internal string _scene;
+        internal int _frames;
+        public bool isDone { get; internal set; }
+        public float progress { get; internal set; }
+    }
+}
