@@ -40,7 +40,7 @@ public abstract class GameTest : IDisposable
     }
 
     // Game statics back to what they were before any test ran (Unity starts each run from scratch).
-    static void ResetStatics()
+    protected static void ResetStatics()
     {
         var fields = typeof(PathGame).Assembly.GetTypes()
             .Where(t => !t.IsGenericTypeDefinition && !t.Name.Contains("<"))
@@ -66,7 +66,7 @@ public abstract class GameTest : IDisposable
         var end = DateTime.UtcNow.AddSeconds(seconds);
         while (!condition())
         {
-            Assert.True(DateTime.UtcNow < end, "timed out; log:\n" + string.Join("\n", UnityHost.log.TakeLast(30)));
+            Assert.True(DateTime.UtcNow < end, "timed out; log:\n" + string.Join("\n", Log().TakeLast(30)));
             UnityHost.Frame();
             Thread.Sleep(1);
         }
@@ -110,5 +110,15 @@ public abstract class GameTest : IDisposable
         Frames(5);
     }
 
-    protected static bool Logged(string part) { return UnityHost.log.Any(l => l.Contains(part)); }
+    protected static string[] Log()
+    {
+        lock (UnityHost.log) { return UnityHost.log.ToArray(); }
+    }
+
+    protected static void ClearLog()
+    {
+        lock (UnityHost.log) { UnityHost.log.Clear(); }
+    }
+
+    protected static bool Logged(string part) { return Log().Any(l => l.Contains(part)); }
 }

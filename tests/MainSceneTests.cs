@@ -1,0 +1,379 @@
+// Main scene: jobs M1-M13 (maid viewer, lobby, character list, shop, choose-character scene).
+using System.IO;
+using System.Linq;
+using GamePlay;
+using GirlSpace;
+using Hair_Clothes;
+using Manager;
+using UnityEngine;
+using UnityEngine.UI;
+using Waifu;
+using Waifu.CodeGame;
+using Xunit;
+
+public class PaidStore : Billing.IStore
+{
+    public bool Purchase(string productId) { return true; }
+}
+
+public class MainSceneTests : GameTest
+{
+    static float Weight(GameObject owner, string child, string shape)
+    {
+        SkinnedMeshRenderer skin = owner.transform.FindChild(child).GetComponent<SkinnedMeshRenderer>();
+        return skin.GetBlendShapeWeight(skin.sharedMesh.GetBlendShapeIndex(shape));
+    }
+
+    static Transform Bone(Component owner, string name)
+    {
+        return owner.GetComponentsInChildren<Transform>(true).First(t => t.name == name);
+    }
+
+    static Quaternion[] ChainPose()
+    {
+        return All<TBoneHair>().SelectMany(h => h.GetComponentsInChildren<Transform>())
+            .Where(t => t.name.StartsWith("_yure_")).Select(t => t.localRotation).ToArray();
+    }
+
+    static void Unlock(string name)
+    {
+        GirlSpace_SimpleSave.manager.data[name].AsBool = true;
+        GirlSpace_SimpleSave.Save();
+    }
+
+    [Fact]
+    public void M1_FreeMaidWearsHerItemsWithBodyParamsAndClothPhysics()
+    {
+        EnterMainScene();
+        Maid kiki = Maid.mainMaid;
+        Assert.Equal("kiki", kiki._name);
+        Assert.Equal(10f, Weight(kiki.gameObject, "body001", "hara"));
+        ItemMaid shirt = All<ItemMaid>().First(i => i.name.StartsWith("top_shirt"));
+        Assert.Equal(10f + 10f, Weight(shirt.gameObject, "shirt", "hara"));
+
+        kiki.transform.position += new Vector3(0.5f, 0, 0);
+        Quaternion[] before = ChainPose();
+        Frames(3);
+        Assert.Equal(Bone(kiki, "Bip01 Spine").position, Bone(shirt, "Bip01 Spine").position);
+        Assert.NotEqual(before, ChainPose());
+
+        TBoneHair.IS_OPTIMIZE = true;
+        kiki.transform.position += new Vector3(0.5f, 0, 0);
+        before = ChainPose();
+        Frames(3);
+        Assert.Equal(before, ChainPose());
+    }
+
+    [Fact]
+    public void M2_DancePoseAndFeelings()
+    {
+        EnterMainScene();
+        Animator animator = Maid.mainMaid.GetComponent<Animator>();
+        ManagerUI.manager.Mua();
+        Assert.Contains("SetTrigger(dance)", animator.calls);
+        Assert.Equal("Next", ManagerUI.manager._textMua.text);
+        ManagerUI.manager.Dang();
+        Assert.Contains("SetInteger(pose,0)", animator.calls);
+        Assert.Equal("Next Pose", ManagerUI.manager._textDang.text);
+        Assert.Equal("Hip Hop", ManagerUI.manager._textMua.text);
+        ManagerUI.manager.Mat();
+        Assert.Equal(100f, Weight(Maid.mainMaid.gameObject, "body001", "hohol"));
+        Assert.Equal("Next", ManagerUI.manager._textFelling.text);
+        ManagerUI.manager.Mat();
+        Assert.Equal(80f, Weight(Maid.mainMaid.gameObject, "body001", "hohol"));
+    }
+
+    [Fact]
+    public void M3_LookAtMeTurnsHerHeadToTheCamera()
+    {
+        EnterMainScene();
+        ManagerUI.manager.NhinvaoNgChoi();
+        Assert.True(HeadLookController.active);
+        Frames(2);
+        Transform head = Bone(Maid.mainMaid, "Bip01 Head");
+        Vector3 toCamera = (Camera.main.transform.position - head.position).normalized;
+        Assert.True(Vector3.Dot(head.forward, toCamera) > 0.99f);
+    }
+
+    [Fact]
+    public void M4_PhotoIsWrittenWithTheUiHidden()
+    {
+        EnterMainScene();
+        GameObject canvas = (GameObject)Field(ManagerUI.manager, "_canvas");
+        ManagerUI.manager.ChupAnh();
+        Assert.False(canvas.activeSelf);
+        Frames(3);
+        Assert.True(canvas.activeSelf);
+        string camera = Path.Combine(root, "data", "DCIM", "Camera");
+        Assert.Single(Directory.GetFiles(camera, "waifu_*.png"));
+        Assert.StartsWith("Photo Saved", ((GameObject)Field(ManagerUI.manager, "thongbaoText")).GetComponent<Text>().text);
+    }
+
+    [Fact]
+    public void M5_UiSlidesOutWhenIdleAndBackOnInput()
+    {
+        EnterMainScene();
+        Transform lobby = Get<GirlSpace_UILobby>().transform;
+        Vector3 home = (Vector3)Field(lobby.GetComponent<UIMovingEffect>(), "_position");
+        UnityHost.Wait(4);
+        Assert.True(lobby.position.x > home.x + 90);
+        UnityHost.PressKey(KeyCode.Space);
+        UnityHost.Wait(1);
+        Assert.True(Vector3.Distance(lobby.position, home) < 1);
+    }
+
+    [Fact]
+    public void M6_CameraDragPinchEaseBackAndJoystick()
+    {
+        EnterMainScene();
+        All<GirlSpace_TileChooseChar>()[0].OnTap(Get<GirlSpace_UIFullCharChoose>().gameObject);
+        Transform cam = Camera.main.transform;
+        UnityHost.Wait(3);
+        Vector3 rest = cam.position;
+        UnityHost.Drag(new Vector2(30, 0));
+        Frames(1);
+        Assert.True(Vector3.Distance(rest, cam.position) > 0.1f);
+        UnityHost.Wait(4);
+        Assert.True(Vector3.Distance(rest, cam.position) < 0.1f);
+
+        float fov = Camera.main.fieldOfView;
+        UnityHost.Pinch(40);
+        Frames(1);
+        Assert.NotEqual(fov, Camera.main.fieldOfView);
+
+        UnityHost.Mouse(new Vector2(110, 110), true);
+        Frames(2);
+        UnityHost.Mouse(new Vector2(150, 130), null);
+        Frames(5);
+        Assert.NotEqual(Vector2.zero, Joytick.joytick._datadirction);
+        UnityHost.Mouse(new Vector2(640, 360), false);
+        Frames(2);
+        Assert.Equal(Vector2.zero, Joytick.joytick._datadirction);
+
+        Joytick.joytick._datadirction = Vector2.right;
+        rest = cam.position;
+        UnityHost.Drag(new Vector2(30, 0));
+        Frames(1);
+        Assert.True(Vector3.Distance(rest, cam.position) < 0.1f);
+    }
+
+    [Fact]
+    public void M7_QuitShowsAnAdUnlessNoAdsWasBought()
+    {
+        EnterMainScene();
+        ManagerUI.manager.Quit();
+        string[] log = Log();
+        int ad = System.Array.FindIndex(log, l => l.Contains("InterstitialAd shown: " + PathGame.ADSMOB_FULLADS));
+        Assert.InRange(ad, 0, System.Array.FindIndex(log, l => l.Contains("Application.Quit")));
+        Assert.True(UnityHost.quitRequested);
+
+        InAP.manager.store = new PaidStore();
+        InAP.manager.BuyProductID(InAP.NOADS);
+        Assert.False(PathGame.IS_ADS);
+        ClearLog();
+        ManagerUI.manager.Quit();
+        Assert.False(Logged("InterstitialAd shown"));
+    }
+
+    [Fact]
+    public void M7_EscapeInMainSceneOpensTheQuitPanel()
+    {
+        EnterMainScene();
+        UnityHost.PressKey(KeyCode.Escape);
+        Frames(2);
+        Assert.True(((GameObject)Field(ManagerUI.manager, "_panelQuit")).activeSelf);
+        Assert.False(UnityHost.quitRequested);
+    }
+
+    [Fact]
+    public void M8_LobbyShowsGoldTogglesVrAndPlaysAnUnlockedMaid()
+    {
+        Directory.CreateDirectory(data);
+        File.WriteAllText(data + "/save.dat", "{\"gold\":\"250\"}");
+        EnterMainScene();
+        GirlSpace_UILobby lobby = Get<GirlSpace_UILobby>();
+        Assert.Equal("250", TextOf(lobby, "_textGold"));
+        lobby.ChangeModeVR();
+        Assert.Equal(ModePlay.Normal, GirlSpace_Player.modePlay);
+        Assert.Contains("OF", TextOf(lobby, "_textStateVR"));
+        lobby.Play();
+        RunUntil(() => UnityHost.activeSceneName == "GirlSpace_NonVR");
+    }
+
+    [Fact]
+    public void M8_PlayRefusesALockedMaid()
+    {
+        EnterMainScene();
+        GirlSpace_UILobby lobby = Get<GirlSpace_UILobby>();
+        PathGame.NAME_MAIN_MAID = "lina";
+        lobby.Play();
+        Frames(3);
+        Assert.True(((GameObject)Field(lobby, "objectNote")).activeSelf);
+        Assert.Equal("MainScene", UnityHost.activeSceneName);
+    }
+
+    [Fact]
+    public void M9_CharacterListSummonsATappedUnlockedMaid()
+    {
+        Unlock("yumi");
+        EnterMainScene();
+        var tiles = All<GirlSpace_TileChooseChar>();
+        Assert.Equal(new[] { "kiki", "yumi", "lina", "ayane" }, tiles.Select(t => t._nameWaifu));
+        Assert.Equal(new[] { false, false, true, true }, tiles.Select(t => t.cover.activeSelf));
+        Assert.All(tiles, t => Assert.NotNull(t.avatar.sprite));
+
+        Maid kiki = Maid.mainMaid;
+        GameObject kikiItem = kiki.itemManager.alloutfit[0].gameObjectItem;
+        GameObject list = Get<GirlSpace_UIFullCharChoose>().gameObject;
+        tiles[2].OnTap(list);
+        Assert.Equal("kiki", PathGame.NAME_MAIN_MAID);
+        tiles[1].OnTap(list);
+        Assert.Equal("yumi", PathGame.NAME_MAIN_MAID);
+        Assert.False(list.activeSelf);
+        Assert.True(Camera.main.GetComponent<CameraCharacter>().isAlowRotate);
+        RunUntil(() => Maid.mainMaid != kiki && Maid.mainMaid.itemManager != null && Maid.mainMaid.itemManager.alloutfit.Count == 4);
+        Assert.Equal("yumi", Maid.mainMaid._name);
+        Assert.True(kiki == null);
+        Assert.True(kikiItem == null);
+        Assert.Equal(30f, Weight(Maid.mainMaid.gameObject, "body001", "regfat"));
+    }
+
+    [Fact]
+    public void M10_MainInfoBrowsesAndUnlocksWithGold()
+    {
+        EnterMainScene();
+        GirlSpace_UIMainInfoLobby info = Get<GirlSpace_UIMainInfoLobby>();
+        Frames(2);
+        info.NextChar();
+        UnityHost.Wait(0.8f);
+        Assert.Equal("Yumi", TextOf(info, "_textName"));
+        Assert.Contains("Blood Type", TextOf(info, "_textData"));
+        Assert.True(((GameObject)Field(info, "cover")).activeSelf);
+        info.PreChar();
+        UnityHost.Wait(0.8f);
+        Assert.Equal("Kiki", TextOf(info, "_textName"));
+
+        info.NextChar();
+        UnityHost.Wait(0.8f);
+        GirlSpace_ManagerData.gold = 150;
+        info.Summon();
+        GirlSpace_UIPanelUseGold panel = All<GirlSpace_UIPanelUseGold>().Single();
+        Assert.True(panel.gameObject.activeSelf);
+        Assert.Equal("100", TextOf(panel, "_textCost"));
+        panel.UseGold();
+        Assert.False(panel.gameObject.activeSelf);
+        Assert.True(GirlSpace_SimpleSave.manager.data["yumi"].AsBool);
+        Assert.Equal(50f, GirlSpace_ManagerData.gold);
+        Assert.False(((GameObject)Field(info, "cover")).activeSelf);
+    }
+
+    [Fact]
+    public void M10_TooLittleGoldUnlocksNothingButAnAdLetsHerPlayOnce()
+    {
+        EnterMainScene();
+        GirlSpace_UIMainInfoLobby info = Get<GirlSpace_UIMainInfoLobby>();
+        Frames(2);
+        PathGame.NAME_MAIN_MAID = "ayane";
+        info.Summon();
+        GirlSpace_UIPanelUseGold panel = All<GirlSpace_UIPanelUseGold>().Single();
+        panel.UseGold();
+        Assert.Equal("Not enough gold", TextOf(panel, "_textNote"));
+        Assert.False(GirlSpace_SimpleSave.manager.data["ayane"].AsBool);
+
+        panel.WatchAds();
+        Assert.True(Logged("InterstitialAd shown"));
+        Assert.Equal("ayane", GirlSpace_UIPanelUseGold.NAME_ADS_MAID);
+        Get<GirlSpace_UILobby>().Play();
+        Assert.Null(GirlSpace_UIPanelUseGold.NAME_ADS_MAID);
+        RunUntil(() => UnityHost.activeSceneName == "GirlSpace_VR");
+    }
+
+    [Fact]
+    public void M10_EscapeInTheListOpensTheExitPanel()
+    {
+        EnterMainScene();
+        GirlSpace_UIFullCharChoose list = Get<GirlSpace_UIFullCharChoose>();
+        UnityHost.PressKey(KeyCode.Escape);
+        Frames(2);
+        GameObject exits = (GameObject)Field(list, "_panelExits");
+        Assert.True(exits.activeSelf);
+        list.Reutrn();
+        Assert.False(exits.activeSelf);
+    }
+
+    [Fact]
+    public void M11_ShopPurchaseIsUnpaidAndUnlocksNothing()
+    {
+        EnterMainScene();
+        byte[] save = File.ReadAllBytes(data + "/data.dat");
+        Get<GirlSpace_UIShop>().Buy("yumi");
+        Assert.True(Logged("AppStore: yumi not paid"));
+        Assert.False(GirlSpace_SimpleSave.manager.data["yumi"].AsBool);
+        Assert.Equal(save, File.ReadAllBytes(data + "/data.dat"));
+    }
+
+    [Fact]
+    public void M11_PaidStoreUnlocksTheProduct()
+    {
+        EnterMainScene();
+        InAP.manager.store = new PaidStore();
+        Get<GirlSpace_UIShop>().Buy("lina");
+        Assert.True(GirlSpace.GirlSpace_SimpleSave.manager.data["lina"].AsBool);
+        Assert.Contains("\"lina\":\"true\"", File.ReadAllText(data + "/data.dat"));
+    }
+
+    [Fact]
+    public void M12_ChooseCharCameraRotatesAndZooms()
+    {
+        EnterMainScene();
+        ManagerUI.manager.loadScene("ChooseChar");
+        RunUntil(() => UnityHost.activeSceneName == "ChooseChar" && Camera.main != null && Camera.main.GetComponent<Waifu_CameraChooseChar>() != null);
+        Waifu_CameraChooseChar cam = Camera.main.GetComponent<Waifu_CameraChooseChar>();
+        Assert.Equal(Maid.mainMaid.transform, cam.target);
+        Assert.True(HeadLookController.active);
+        Vector3 before = cam.transform.position;
+        UnityHost.Drag(new Vector2(30, 0));
+        Frames(1);
+        Assert.NotEqual(before, cam.transform.position);
+        float fov = Camera.main.fieldOfView;
+        UnityHost.Pinch(40);
+        Frames(1);
+        Assert.NotEqual(fov, Camera.main.fieldOfView);
+    }
+
+    [Fact]
+    public void M13_FontFixedSizesTheFontFromItsRect()
+    {
+        EnterMainScene();
+        Ulti.FontFixed fixedFont = Get<Ulti.FontFixed>();
+        Rect rect = ((RectTransform)fixedFont.transform).rect;
+        float w = rect.width / 25;
+        float h = Mathf.Min(1.75f * w, rect.height);
+        Assert.Equal((int)Mathf.Sqrt(w * w + h * h), fixedFont.GetComponent<Text>().fontSize);
+    }
+
+    [Fact]
+    public void SimpleSave_FirstRunWritesEveryMaidLockedAndAds()
+    {
+        Assert.True(PathGame.IS_ADS);
+        var saved = SimpleJSON.JSONNode.LoadFromFile(data + "/data.dat");
+        Assert.Equal(PathGame.VERSION, saved["version"].AsInt);
+        Assert.All(new[] { "noads", "yumi", "lina", "ayane" }, k => Assert.False(saved[k].AsBool));
+        Assert.Equal("false", saved["yumi"].Value);
+    }
+
+    [Fact]
+    public void DataJSON_GetSetSaveRoundTrip()
+    {
+        DataJSON save = new DataJSON();
+        save.Init("/round");
+        Assert.Equal("5", save.GetValue("lives", "5"));
+        save.SetValue("lives", "3");
+        DataJSON again = new DataJSON();
+        again.Init("/round");
+        again.LoadFroomFile();
+        Assert.True(again.hasExits);
+        Assert.Equal("3", again.GetValue("lives", "5"));
+        Assert.True(again.GetValue("missing") == null);
+    }
+}
