@@ -243,6 +243,20 @@ public class LauncherTests : GameTest
     }
 
     [Fact]
+    public void Downloader_NewDownloadInterruptsTheRunningOne()
+    {
+        StartLauncher();
+        var first = new List<DownloadStatus>();
+        var second = new List<DownloadStatus>();
+        Downloader.manager.Download(new System.Collections.Hashtable { { "url", "http://updates.example/waifu3dvr/kiki.pk" } }, (s, o, w) => first.Add(s));
+        Downloader.manager.Download(new System.Collections.Hashtable { { "url", "http://updates.example/waifu3dvr/none.pk" } }, (s, o, w) => second.Add(s));
+        Assert.Equal(DownloadStatus.INTERUPT, first.Last());
+        RunUntil(() => second.Last() != DownloadStatus.DOWNLOADING);
+        Assert.Equal(DownloadStatus.ERR, second.Last());
+        Assert.DoesNotContain(DownloadStatus.OK, first);
+    }
+
+    [Fact]
     public void ServerConfig_DefaultWhenKeyOrDocumentMissing()
     {
         ServerConfig.Init("not json");

@@ -50,6 +50,8 @@ public class MainSceneTests : GameTest
         Assert.Equal(10f, Weight(kiki.gameObject, "body001", "hara"));
         ItemMaid shirt = All<ItemMaid>().First(i => i.name.StartsWith("top_shirt"));
         Assert.Equal(10f + 10f, Weight(shirt.gameObject, "shirt", "hara"));
+        kiki.bodymaid.SetInitParam(SimpleJSON.JSON.Parse("{\"hara\":\"50\"}").AsObject);
+        Assert.Equal(50f + 10f, Weight(shirt.gameObject, "shirt", "hara"));
 
         kiki.transform.position += new Vector3(0.5f, 0, 0);
         Quaternion[] before = ChainPose();
@@ -87,6 +89,7 @@ public class MainSceneTests : GameTest
     public void M3_LookAtMeTurnsHerHeadToTheCamera()
     {
         EnterMainScene();
+        Maid.mainMaid.transform.rotation = Quaternion.Euler(0, 90, 0);
         ManagerUI.manager.NhinvaoNgChoi();
         Assert.True(HeadLookController.active);
         Frames(2);
@@ -236,6 +239,17 @@ public class MainSceneTests : GameTest
         Assert.True(kiki == null);
         Assert.True(kikiItem == null);
         Assert.Equal(30f, Weight(Maid.mainMaid.gameObject, "body001", "regfat"));
+    }
+
+    [Fact]
+    public void ReplaceThisMaid_CallbackGetsTheSpawnedMaid()
+    {
+        EnterMainScene();
+        Object spawned = null;
+        Maid.mainMaid.showHideLoadManager.ReplaceThisMaid("lina", (ok, o) => spawned = o);
+        RunUntil(() => spawned != null);
+        Assert.Same(Maid.mainMaid.gameObject, spawned);
+        Assert.Equal("lina", Maid.mainMaid._name);
     }
 
     [Fact]
