@@ -14,10 +14,7 @@ namespace GoogleMobileAds.Api
 
     public class AdSize { }
 
-    public class AdFailedToLoadEventArgs : EventArgs
-    {
-        public string Message { get; set; }
-    }
+    public class AdFailedToLoadEventArgs : EventArgs { }
 
     public class CustomNativeEventArgs : EventArgs { }
 
@@ -30,6 +27,5 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request) { _loaded = true; }
         public bool IsLoaded() { return _loaded; }
         public void Show() { UnityEngine.Debug.Log("InterstitialAd shown: " + adUnitId); }
-        public void Destroy() { _loaded = false; }
     }
 }
