@@ -37,6 +37,7 @@ public abstract class GameTest : IDisposable
     {
         server.Stop();
         UnityHost.Reset();
+        Directory.Delete(root, true);
     }
 
     // Game statics back to what they were before any test ran (Unity starts each run from scratch).

@@ -171,8 +171,9 @@ public class MainSceneTests : GameTest
         Assert.True(UnityHost.quitRequested);
 
         InAP.manager.store = new PaidStore();
-        InAP.manager.BuyProductID(InAP.NOADS);
+        Get<GirlSpace_UIShop>().Buy(InAP.NOADS);
         Assert.False(PathGame.IS_ADS);
+        Assert.Contains("\"noads\":\"true\"", File.ReadAllText(data + "/data.dat"));
         ClearLog();
         ManagerUI.manager.Quit();
         Assert.False(Logged("InterstitialAd shown"));
@@ -324,16 +325,6 @@ public class MainSceneTests : GameTest
         Assert.True(Logged("AppStore: yumi not paid"));
         Assert.False(GirlSpace_SimpleSave.manager.data["yumi"].AsBool);
         Assert.Equal(save, File.ReadAllBytes(data + "/data.dat"));
-    }
-
-    [Fact]
-    public void M11_PaidStoreUnlocksTheProduct()
-    {
-        EnterMainScene();
-        InAP.manager.store = new PaidStore();
-        Get<GirlSpace_UIShop>().Buy("lina");
-        Assert.True(GirlSpace.GirlSpace_SimpleSave.manager.data["lina"].AsBool);
-        Assert.Contains("\"lina\":\"true\"", File.ReadAllText(data + "/data.dat"));
     }
 
     [Fact]
