@@ -1,4 +1,7 @@
-// Stands in for Unity's engine: the prefab loader (a small JSON description of a GameObject tree; see CONTRACTS.md).
+// Stands in for Unity's engine: the prefab loader. A prefab is a small JSON description of a GameObject tree:
+// {"name", "tag", "active", "position", "rotation" (euler), "scale", "rect", "components": [{"type": full name,
+// "fields": {name: value}}], "children": [...]}. Values: numbers, strings (also enum names), bools, arrays
+// (vectors, lists), {"ref": "path/in/prefab"} for objects inside it, or an object that fills a new instance.
 using System;
 using System.Collections;
 using System.Collections.Generic;
