@@ -69,6 +69,7 @@ public class LauncherTests : GameTest
         Assert.Equal("1", Laucher.configLocal.data["version"].Value);
         Assert.False(PathGame.IS_DEV);
         Assert.True(AssetBundleManager.manager.PackAlreadyLoad("database_waifuvr.pk"));
+        Assert.True(AssetBundleManager.manager.www.isDone);
     }
 
     [Fact]
