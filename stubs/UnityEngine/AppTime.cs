@@ -47,7 +47,6 @@ namespace UnityEngine
         public static float time { get { return (float)_time; } }
         public static float deltaTime { get { return 1f / rate; } }
         public static float smoothDeltaTime { get { return deltaTime; } }
-        public static int frameCount { get { return PlayerLoop.frame; } }
     }
 
     public static class Screen
@@ -66,9 +65,7 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Write(message == null ? "Null" : message.ToString()); }
-        public static void LogWarning(object message) { Write("Warning: " + message); }
         public static void LogError(object message) { Write("Error: " + message); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 
         static void Write(string s)

@@ -134,8 +134,6 @@ namespace UnityEngine
 
         public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
 
-        public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
-
         private Object LoadAsset(string name, Type type)
         {
             string e = Find(name, type);

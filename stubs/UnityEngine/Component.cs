@@ -20,7 +20,6 @@ namespace UnityEngine
         public Component GetComponent(Type type) { return _go.GetComponent(type); }
         public T GetComponentInChildren<T>() { return _go.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return _go.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return _go.GetComponentInParent<T>(); }
         public void SendMessage(string methodName) { _go.SendMessage(methodName, null); }
         public void SendMessage(string methodName, object value) { _go.SendMessage(methodName, value); }
     }
@@ -63,13 +62,10 @@ namespace UnityEngine
         {
             foreach (Coroutine c in PlayerLoop.coroutines) if (c.owner == this && c.methodName == methodName) c.done = true;
         }
-        public void StopAllCoroutines() { PlayerLoop.StopCoroutines(this); }
 
         public void Invoke(string methodName, float time) { PlayerLoop.invokes.Add(new PlayerLoop.Invocation { owner = this, method = methodName, time = Time.time + time }); }
         public void CancelInvoke() { PlayerLoop.invokes.RemoveAll(i => i.owner == this); }
         public void CancelInvoke(string methodName) { PlayerLoop.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-        public bool IsInvoking() { return PlayerLoop.invokes.Exists(i => i.owner == this); }
-        public bool IsInvoking(string methodName) { return PlayerLoop.invokes.Exists(i => i.owner == this && i.method == methodName); }
     }
 
     public class YieldInstruction { }

@@ -8,11 +8,7 @@ namespace UnityEngine
     {
         [NonSerialized] public List<string> calls = new List<string>();
         public void SetTrigger(string name) { calls.Add("SetTrigger(" + name + ")"); }
-        public void ResetTrigger(string name) { calls.Add("ResetTrigger(" + name + ")"); }
         public void SetInteger(string name, int value) { calls.Add("SetInteger(" + name + "," + value + ")"); }
-        public void SetBool(string name, bool value) { calls.Add("SetBool(" + name + "," + value + ")"); }
-        public void SetFloat(string name, float value) { calls.Add("SetFloat(" + name + "," + value + ")"); }
-        public void Play(string stateName) { calls.Add("Play(" + stateName + ")"); }
     }
 
     public class AudioClip : Object

@@ -23,11 +23,6 @@ namespace UnityEngine
         public int direction = 1;
     }
 
-    public class BoxCollider : Collider
-    {
-        public Vector3 center = Vector3.zero, size = Vector3.one;
-    }
-
     public class Collider2D : Behaviour { }
 
     public class CircleCollider2D : Collider2D
@@ -115,42 +110,14 @@ namespace UnityEngine
                 p1 = t.TransformPoint(cap.center - axis * half);
                 r = cap.radius * k;
             }
-            else if (c is SphereCollider sph) { p0 = p1 = t.TransformPoint(sph.center); r = sph.radius * k; }
-            else
-            {
-                var box = (BoxCollider)c;
-                p0 = p1 = t.TransformPoint(box.center);
-                r = Transform.Mul(box.size, s).magnitude / 2;
-            }
+            else { var sph = (SphereCollider)c; p0 = p1 = t.TransformPoint(sph.center); r = sph.radius * k; }
         }
 
         static bool Overlap(Collider a, Collider b)
         {
-            if (a is BoxCollider && !(b is BoxCollider)) { Collider x = a; a = b; b = x; }
             Shape(a, out Vector3 p0, out Vector3 p1, out float r);
-            if (b is BoxCollider box && !(a is BoxCollider))
-            {
-                Vector3 q = ClosestOnBox(box, Closest(p0, p1, box.transform.TransformPoint(box.center)));
-                Vector3 s = Closest(p0, p1, q);
-                q = ClosestOnBox(box, s);
-                return (q - s).sqrMagnitude <= r * r;
-            }
             Shape(b, out Vector3 q0, out Vector3 q1, out float rb);
             return SegmentDistance(p0, p1, q0, q1) <= r + rb;
-        }
-
-        static Vector3 ClosestOnBox(BoxCollider box, Vector3 p)
-        {
-            Vector3 l = box.transform.InverseTransformPoint(p) - box.center, h = box.size / 2;
-            l = new Vector3(Mathf.Clamp(l.x, -h.x, h.x), Mathf.Clamp(l.y, -h.y, h.y), Mathf.Clamp(l.z, -h.z, h.z));
-            return box.transform.TransformPoint(box.center + l);
-        }
-
-        static Vector3 Closest(Vector3 a, Vector3 b, Vector3 p)
-        {
-            Vector3 d = b - a;
-            float len = Vector3.Dot(d, d);
-            return len < 1e-8f ? a : a + d * Mathf.Clamp01(Vector3.Dot(p - a, d) / len);
         }
 
         static float SegmentDistance(Vector3 p1, Vector3 q1, Vector3 p2, Vector3 q2)

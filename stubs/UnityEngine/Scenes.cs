@@ -15,8 +15,7 @@ namespace UnityEngine.SceneManagement
             PlayerLoop.asyncLoads.Add(op);
             return op;
         }
-        public static Scene GetActiveScene() { return new Scene { name = PlayerLoop.sceneName }; }
-        public static Scene GetSceneAt(int index) { return GetActiveScene(); }
+        public static Scene GetSceneAt(int index) { return new Scene { name = PlayerLoop.sceneName }; }
     }
 }
 

@@ -46,7 +46,6 @@ namespace UnityEngine
             Vector3 v = Quaternion.Inverse(_lr) * (p - _lp);
             return new Vector3(Div(v.x, _ls.x), Div(v.y, _ls.y), Div(v.z, _ls.z));
         }
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
         public void Translate(Vector3 translation) { position += rotation * translation; }
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
@@ -85,7 +84,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform Find(string name) { return FindChild(name); }
 
         public IEnumerator<Transform> GetEnumerator() { return ((IEnumerable<Transform>)_children.ToArray()).GetEnumerator(); }
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }

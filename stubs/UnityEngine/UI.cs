@@ -6,14 +6,12 @@ namespace UnityEngine.UI
     {
     }
 
-    [RequireComponent(typeof(RectTransform))]
     public class Text : Graphic
     {
         public string text = "";
         public int fontSize = 14;
     }
 
-    [RequireComponent(typeof(RectTransform))]
     public class Image : Graphic
     {
         public Sprite sprite;
