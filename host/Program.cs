@@ -20,8 +20,6 @@ public static class Program
 
     public static void Main(string[] args)
     {
-        if (args.Length > 1 && args[0] == "--data")
-            Environment.SetEnvironmentVariable("GAME_DATA_ROOT", args[1]);
         _server = new LocalUpdateServer(Content.Build(Path.Combine(Path.GetTempPath(), "waifu3dvr_server")));
         _server.Start();
         Environment.SetEnvironmentVariable("http_proxy", _server.ProxyUrl);

@@ -29,7 +29,7 @@ public static class Scenes
         Transform c = NewCanvas(root.transform).transform;
         NewText(c, "Title", 640, 640, 600, 60, "Waifu 3D VR");
         GameObject main = NewButton(c, "ButtonStart", 640, 140, "Start");
-        NewButton(c, "ButtonMode", 1100, 660, Hair_Clothes.TBoneHair.IS_OPTIMIZE ? "Real-time Clothing: <color=red>OFF</color>" : "Real-time Clothing: <color=green>ON</color>");
+        NewButton(c, "ButtonMode", 1100, 660, "Real-time Clothing");
         GameObject panel = UI(c, "PanelNewVersion", 640, 470, 700, 300, typeof(Image));
         NewButton(panel.transform, "ButtonDownload", 500, 360, "Download now");
         NewButton(panel.transform, "ButtonNotNow", 780, 360, "Not now");
@@ -92,7 +92,7 @@ public static class Scenes
         NewButton(gold.transform, "ButtonUseGold", 540, 140, "Use gold");
         NewButton(gold.transform, "ButtonWatchAds", 740, 140, "Watch ad");
         Set(gold.GetComponent<GirlSpace_UIPanelUseGold>(), "_avatar", UI(gold.transform, "Avatar", 460, 220, 100, 100, typeof(Image)).GetComponent<Image>(),
-            "_textCost", NewText(gold.transform, "TextCost", 660, 240, 240, 40, ""), "_textNote", NewText(gold.transform, "TextNote", 660, 190, 240, 40, ""),
+            "_textCost", NewText(gold.transform, "TextCost", 660, 240, 240, 40, ""),
             "_mainInfo", info.GetComponent<GirlSpace_UIMainInfoLobby>());
         gold.SetActive(false);
         Set(info.GetComponent<GirlSpace_UIMainInfoLobby>(), "_avatar", avatar, "cover", UI(info, "Cover", 430, 640, 100, 100, typeof(Image)),

@@ -158,6 +158,7 @@ public class GirlSpaceTests : GameTest
         finally
         {
             File.Delete(target);
+            Directory.Delete("G_Assets", true);
         }
     }
 }

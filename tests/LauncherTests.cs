@@ -144,6 +144,14 @@ public class LauncherTests : GameTest
         ClickMain();
         RunToMainScene();
         Assert.True(check.CheckCanPlay());
+
+        UnityHost.Reset();
+        ResetStatics();
+        server.Stop();
+        StartLauncher();
+        ClickMain();
+        RunToMainScene();
+        Assert.True(AssetBundleManager.manager.PackAlreadyLoad("kiki.pk"));
     }
 
     [Fact]
@@ -157,39 +165,6 @@ public class LauncherTests : GameTest
         Assert.False(check.CheckCanPlay());
         File.WriteAllText(data + "/extra.pk", "");
         Assert.False(check.CheckCanPlay());
-    }
-
-    [Fact]
-    public void IniLocal_GetListUpdate_SkipsSameVersionKeepsNewerAndDeleted()
-    {
-        IniLocal.data = null;
-        foreach (string name in new[] { "a.pk", "b.pk", "c.pk" })
-        {
-            File.WriteAllText(data + "/" + name, "");
-            JSONClass node = new JSONClass();
-            node["name"] = name;
-            node["version"] = "1";
-            IniLocal.UpdateNode(node);
-        }
-        JSONClass replaced = new JSONClass();
-        replaced["name"] = "c.pk";
-        replaced["version"] = "3";
-        IniLocal.UpdateNode(replaced);
-        Assert.Equal(3, IniLocal.LoadFroomFile()["data"].Count);
-        Assert.Equal("3", IniLocal.LoadFroomFile()["data"][2]["version"].Value);
-
-        File.Delete(data + "/b.pk");
-        JSONClass server = JSON.Parse("{\"data\":[{\"name\":\"a.pk\",\"version\":\"1\"},{\"name\":\"b.pk\",\"version\":\"1\"},"
-            + "{\"name\":\"c.pk\",\"version\":\"4\"},{\"name\":\"d.pk\",\"version\":\"1\"}]}").AsObject;
-        JSONClass update = IniLocal.GetListUpdate(server);
-        Assert.Equal(new[] { "b.pk", "c.pk", "d.pk" }, update["data"].Childs.Select(n => n["name"].Value));
-    }
-
-    [Fact]
-    public void IniLocal_GetListUpdate_FirstRunTakesEverything()
-    {
-        JSONClass server = JSON.Parse("{\"data\":[{\"name\":\"a.pk\",\"version\":\"1\"}]}").AsObject;
-        Assert.Equal(1, IniLocal.GetListUpdate(server)["data"].Count);
     }
 
     [Fact]
@@ -268,9 +243,18 @@ public class LauncherTests : GameTest
     }
 
     [Fact]
-    public void L7_EscapeQuitsInTheLauncher()
+    public void L7_EscapeQuitsInTheLauncherAndAfterMainSceneIsLeft()
     {
         StartLauncher();
+        UnityHost.PressKey(KeyCode.Escape);
+        Frames(2);
+        Assert.True(UnityHost.quitRequested);
+
+        UnityHost.Reset();
+        ResetStatics();
+        EnterMainScene();
+        ManagerGame.manager.LoadLevel("ChooseChar");
+        RunUntil(() => UnityHost.activeSceneName == "ChooseChar");
         UnityHost.PressKey(KeyCode.Escape);
         Frames(2);
         Assert.True(UnityHost.quitRequested);

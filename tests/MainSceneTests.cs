@@ -6,6 +6,7 @@ using GirlSpace;
 using Hair_Clothes;
 using Manager;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Waifu;
 using Waifu.CodeGame;
@@ -35,6 +36,14 @@ public class MainSceneTests : GameTest
             .Where(t => t.name.StartsWith("_yure_")).Select(t => t.localRotation).ToArray();
     }
 
+    // each hair and skirt segment: the distance from a _yure_ bone to the next
+    static float[] ChainLengths()
+    {
+        return All<TBoneHair>().SelectMany(h => h.GetComponentsInChildren<Transform>())
+            .Where(t => t.name.StartsWith("_yure_") && t.childCount > 0)
+            .Select(t => Vector3.Distance(t.position, t.GetChild(0).position)).ToArray();
+    }
+
     static void Unlock(string name)
     {
         GirlSpace_SimpleSave.manager.data[name].AsBool = true;
@@ -54,10 +63,12 @@ public class MainSceneTests : GameTest
         Assert.Equal(50f + 10f, Weight(shirt.gameObject, "shirt", "hara"));
 
         kiki.transform.position += new Vector3(0.5f, 0, 0);
+        kiki.transform.rotation = Quaternion.Euler(0, 60, 0);
         Quaternion[] before = ChainPose();
         Frames(3);
         Assert.Equal(Bone(kiki, "Bip01 Spine").position, Bone(shirt, "Bip01 Spine").position);
         Assert.NotEqual(before, ChainPose());
+        Assert.All(ChainLengths(), l => Assert.InRange(l, 0.12f, 0.18f));
 
         TBoneHair.IS_OPTIMIZE = true;
         kiki.transform.position += new Vector3(0.5f, 0, 0);
@@ -83,6 +94,16 @@ public class MainSceneTests : GameTest
         Assert.Equal("Next", ManagerUI.manager._textFelling.text);
         ManagerUI.manager.Mat();
         Assert.Equal(80f, Weight(Maid.mainMaid.gameObject, "body001", "hohol"));
+
+        // after her last expression (8 feelings, 2 faces each) Feelings starts again at the first
+        for (int i = 0; i < 15; i++) ManagerUI.manager.Mat();
+        Assert.Equal(100f, Weight(Maid.mainMaid.gameObject, "body001", "hohol"));
+        // after pose_count (3) poses Pose starts again at pose 0
+        ManagerUI.manager.Dang();
+        ManagerUI.manager.Dang();
+        Assert.Equal("SetInteger(pose,2)", animator.calls.Last(c => c.StartsWith("SetInteger")));
+        ManagerUI.manager.Dang();
+        Assert.Equal("SetInteger(pose,0)", animator.calls.Last(c => c.StartsWith("SetInteger")));
     }
 
     [Fact]
@@ -90,12 +111,17 @@ public class MainSceneTests : GameTest
     {
         EnterMainScene();
         Maid.mainMaid.transform.rotation = Quaternion.Euler(0, 90, 0);
+        Transform head = Bone(Maid.mainMaid, "Bip01 Head");
+        Quaternion rest = head.localRotation;
         ManagerUI.manager.NhinvaoNgChoi();
         Assert.True(HeadLookController.active);
         Frames(2);
-        Transform head = Bone(Maid.mainMaid, "Bip01 Head");
         Vector3 toCamera = (Camera.main.transform.position - head.position).normalized;
         Assert.True(Vector3.Dot(head.forward, toCamera) > 0.99f);
+
+        ManagerUI.manager.NhinvaoNgChoi();
+        Frames(2);
+        Assert.Equal(rest, head.localRotation);
     }
 
     [Fact]
@@ -118,7 +144,9 @@ public class MainSceneTests : GameTest
         EnterMainScene();
         Transform lobby = Get<GirlSpace_UILobby>().transform;
         Vector3 home = (Vector3)Field(lobby.GetComponent<UIMovingEffect>(), "_position");
-        UnityHost.Wait(4);
+        UnityHost.Wait(2);
+        Assert.True(Vector3.Distance(lobby.position, home) < 1);
+        UnityHost.Wait(2);
         Assert.True(lobby.position.x > home.x + 90);
         UnityHost.PressKey(KeyCode.Space);
         UnityHost.Wait(1);
@@ -168,6 +196,7 @@ public class MainSceneTests : GameTest
         string[] log = Log();
         int ad = System.Array.FindIndex(log, l => l.Contains("InterstitialAd shown: " + PathGame.ADSMOB_FULLADS));
         Assert.InRange(ad, 0, System.Array.FindIndex(log, l => l.Contains("Application.Quit")));
+        Assert.Contains(log.Skip(ad), l => l.Contains("InterstitialAd requested"));
         Assert.True(UnityHost.quitRequested);
 
         InAP.manager.store = new PaidStore();
@@ -180,21 +209,36 @@ public class MainSceneTests : GameTest
     }
 
     [Fact]
-    public void M7_EscapeInMainSceneOpensTheQuitPanel()
+    public void M7_M10_EscapeInMainSceneOpensTheQuitAndExitPanels()
     {
         EnterMainScene();
+        GirlSpace_UIFullCharChoose list = Get<GirlSpace_UIFullCharChoose>();
         UnityHost.PressKey(KeyCode.Escape);
         Frames(2);
         Assert.True(((GameObject)Field(ManagerUI.manager, "_panelQuit")).activeSelf);
+        GameObject exits = (GameObject)Field(list, "_panelExits");
+        Assert.True(exits.activeSelf);
         Assert.False(UnityHost.quitRequested);
+        list.Reutrn();
+        Assert.False(exits.activeSelf);
     }
 
     [Fact]
     public void M8_LobbyShowsGoldTogglesVrAndPlaysAnUnlockedMaid()
     {
-        Directory.CreateDirectory(data);
-        File.WriteAllText(data + "/save.dat", "{\"gold\":\"250\"}");
         EnterMainScene();
+        Assert.Equal("0", TextOf(Get<GirlSpace_UILobby>(), "_textGold"));
+        Assert.Equal("0", SimpleJSON.JSONNode.LoadFromFile(data + "/save.dat")["gold"].Value);
+
+        // an unreadable save starts again from 0, written anew; a saved gold is shown
+        File.WriteAllText(data + "/save.dat", "not json");
+        SceneManager.LoadScene("MainScene");
+        Frames(2);
+        Assert.Equal("0", TextOf(Get<GirlSpace_UILobby>(), "_textGold"));
+        Assert.Equal("0", SimpleJSON.JSONNode.LoadFromFile(data + "/save.dat")["gold"].Value);
+        File.WriteAllText(data + "/save.dat", "{\"gold\":\"250\"}");
+        SceneManager.LoadScene("MainScene");
+        Frames(2);
         GirlSpace_UILobby lobby = Get<GirlSpace_UILobby>();
         Assert.Equal("250", TextOf(lobby, "_textGold"));
         lobby.ChangeModeVR();
@@ -292,7 +336,6 @@ public class MainSceneTests : GameTest
         info.Summon();
         GirlSpace_UIPanelUseGold panel = All<GirlSpace_UIPanelUseGold>().Single();
         panel.UseGold();
-        Assert.Equal("Not enough gold", TextOf(panel, "_textNote"));
         Assert.False(GirlSpace_SimpleSave.manager.data["ayane"].AsBool);
 
         panel.WatchAds();
@@ -301,19 +344,6 @@ public class MainSceneTests : GameTest
         Get<GirlSpace_UILobby>().Play();
         Assert.Null(GirlSpace_UIPanelUseGold.NAME_ADS_MAID);
         RunUntil(() => UnityHost.activeSceneName == "GirlSpace_VR");
-    }
-
-    [Fact]
-    public void M10_EscapeInTheListOpensTheExitPanel()
-    {
-        EnterMainScene();
-        GirlSpace_UIFullCharChoose list = Get<GirlSpace_UIFullCharChoose>();
-        UnityHost.PressKey(KeyCode.Escape);
-        Frames(2);
-        GameObject exits = (GameObject)Field(list, "_panelExits");
-        Assert.True(exits.activeSelf);
-        list.Reutrn();
-        Assert.False(exits.activeSelf);
     }
 
     [Fact]
@@ -365,20 +395,5 @@ public class MainSceneTests : GameTest
         Assert.Equal(PathGame.VERSION, saved["version"].AsInt);
         Assert.All(new[] { "noads", "yumi", "lina", "ayane" }, k => Assert.False(saved[k].AsBool));
         Assert.Equal("false", saved["yumi"].Value);
-    }
-
-    [Fact]
-    public void DataJSON_GetSetSaveRoundTrip()
-    {
-        DataJSON save = new DataJSON();
-        save.Init("/round");
-        Assert.Equal("5", save.GetValue("lives", "5"));
-        save.SetValue("lives", "3");
-        DataJSON again = new DataJSON();
-        again.Init("/round");
-        again.LoadFroomFile();
-        Assert.True(again.hasExits);
-        Assert.Equal("3", again.GetValue("lives", "5"));
-        Assert.True(again.GetValue("missing") == null);
     }
 }

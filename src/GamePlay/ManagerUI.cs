@@ -48,6 +48,11 @@ namespace GamePlay
             ManagerGame.quitEvent += new VoidMethod(QuitEvent);
         }
 
+        void OnDestroy()
+        {
+            ManagerGame.quitEvent -= new VoidMethod(QuitEvent);
+        }
+
         public void QuitEvent()
         {
             if (inQuit != null)
@@ -81,6 +86,7 @@ namespace GamePlay
 		void Start()
 		{
 			manager = this;
+			_coutDown = Time.time + 3;
 			if(MoveOut!=null)
 				MoveOut(false);
 

@@ -57,7 +57,6 @@ namespace GirlSpace
 		private IEnumerator Relife()
 		{
 			yield return new WaitForSeconds(3f);
-			_player.statePlayer = StatePlayer.Relife;
 			_player.statePlayer = StatePlayer.Flying;
 		}
 	}

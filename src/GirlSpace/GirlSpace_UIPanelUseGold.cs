@@ -10,7 +10,6 @@ namespace GirlSpace
 
 		[SerializeField] private Image _avatar;
 		[SerializeField] private Text _textCost;
-		[SerializeField] private Text _textNote;
 		[SerializeField] private GirlSpace_UIMainInfoLobby _mainInfo;
 		private float _cost;
 
@@ -19,14 +18,12 @@ namespace GirlSpace
 			_cost = cost;
 			_avatar.sprite = avatar;
 			_textCost.text = cost.ToString();
-			_textNote.text = string.Empty;
 		}
 
 		public void UseGold()
 		{
 			if (GirlSpace_ManagerData.gold < _cost)
 			{
-				_textNote.text = "Not enough gold";
 				return;
 			}
 			GirlSpace_ManagerData.gold -= _cost;

@@ -17,17 +17,30 @@ namespace Manager
             }
         }
 
+        InterstitialAd _interstitial;
+
+        public Ads()
+        {
+            RequestInterstitial();
+        }
+
+        // an interstitial loads over time: ask for the next one now, show it when it has loaded
+        void RequestInterstitial()
+        {
+            _interstitial = new InterstitialAd(PathGame.ADSMOB_FULLADS);
+            _interstitial.LoadAd(new AdRequest.Builder().Build());
+        }
+
         public void ShowInterstitial()
         {
             if (!PathGame.IS_ADS)
             {
                 return;
             }
-            InterstitialAd interstitial = new InterstitialAd(PathGame.ADSMOB_FULLADS);
-            interstitial.LoadAd(new AdRequest.Builder().Build());
-            if (interstitial.IsLoaded())
+            if (_interstitial.IsLoaded())
             {
-                interstitial.Show();
+                _interstitial.Show();
+                RequestInterstitial();
             }
         }
     }

@@ -354,6 +354,11 @@ namespace Manager
                     break;
 
                 case E_StausDownload.CantFindFileIni:
+                    if (_exception != null && _exception.CheckCanPlay())
+                    {
+                        status = E_StausDownload.All_DONE_GOOD;
+                        break;
+                    }
                     ui.setDataInfo = "Offline! Cant Play";
                     if (_exception != null)
                     {

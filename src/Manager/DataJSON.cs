@@ -41,10 +41,14 @@ namespace Manager
             {
                 data = JSONNode.LoadFromFile(Application.persistentDataPath + _pathSave + ".dat");
             }
+            else
+            {
+                data = null;
+            }
             if (data == null)
             {
                 _loaded = false;
-                data = new JSONNode();
+                data = new JSONClass();
             }
             else
             {

@@ -24,7 +24,7 @@ namespace GoogleMobileAds.Api
         bool _loaded;
 
         public InterstitialAd(string adUnitId) { this.adUnitId = adUnitId; }
-        public void LoadAd(AdRequest request) { _loaded = true; }
+        public void LoadAd(AdRequest request) { _loaded = true; UnityEngine.Debug.Log("InterstitialAd requested: " + adUnitId); }
         public bool IsLoaded() { return _loaded; }
         public void Show() { UnityEngine.Debug.Log("InterstitialAd shown: " + adUnitId); }
     }
