@@ -17,7 +17,6 @@ namespace UnityEngine
 
     public class Texture2D : Object
     {
-        private readonly byte[] _bytes;
         public int width { get; private set; }
         public int height { get; private set; }
 
@@ -26,7 +25,6 @@ namespace UnityEngine
         // size from the PNG header; anything else gives Unity's 8x8 placeholder size
         internal Texture2D(byte[] png)
         {
-            _bytes = png;
             width = height = 8;
             if (png != null && png.Length >= 24 && png[1] == 'P' && png[2] == 'N' && png[3] == 'G')
             {
@@ -38,12 +36,9 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, name = texture.name };
+            return new Sprite { name = texture.name };
         }
     }
 

@@ -24,7 +24,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return _transform; } }
-        public GameObject gameObject { get { return this; } }
         public string tag { get; set; } = "Untagged";
         public bool activeSelf { get { return _activeSelf; } }
         public bool activeInHierarchy

@@ -30,7 +30,6 @@ namespace UnityEngine
             if (go) go.transform.root.gameObject._keep = true;
         }
 
-        public static Object Instantiate(Object original) { return Clone(original, null, default(Quaternion)); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, default(Quaternion)); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, position, rotation); }
 

@@ -33,7 +33,7 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public bool useGravity = true, isKinematic;
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+        public Vector3 position { get { return transform.position; } }
     }
 
     internal static class PhysicsStep

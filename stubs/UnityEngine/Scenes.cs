@@ -3,7 +3,6 @@ namespace UnityEngine.SceneManagement
 {
     public struct Scene
     {
-        public string name { get; internal set; }
     }
 
     public static class SceneManager
@@ -15,7 +14,7 @@ namespace UnityEngine.SceneManagement
             PlayerLoop.asyncLoads.Add(op);
             return op;
         }
-        public static Scene GetSceneAt(int index) { return new Scene { name = PlayerLoop.sceneName }; }
+        public static Scene GetSceneAt(int index) { return new Scene(); }
     }
 }
 

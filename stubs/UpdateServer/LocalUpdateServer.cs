@@ -23,10 +23,10 @@ namespace UpdateServer
             _root = Path.GetFullPath(folder).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
         }
 
-        // port 0: the port of the previous Start, or a free one the first time.
-        public void Start(int port = 0)
+        // the port of the previous Start, or a free one the first time.
+        public void Start()
         {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, port != 0 ? port : Port);
+            TcpListener listener = new TcpListener(IPAddress.Loopback, Port);
             listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
             listener.Start();
             Port = ((IPEndPoint)listener.LocalEndpoint).Port;

@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-    public enum EaseType { linear, easeInExpo, easeOutExpo, easeInOutExpo }
+    public enum EaseType { linear, easeInExpo }
 
     class Tween
     {
@@ -69,8 +69,6 @@ public class iTween : MonoBehaviour
         switch (ease)
         {
             case EaseType.easeInExpo: return (Mathf.Pow(2f, 10f * x) - 1f) / 1023f;
-            case EaseType.easeOutExpo: return 1f - Ease(EaseType.easeInExpo, 1f - x);
-            case EaseType.easeInOutExpo: return x < 0.5f ? Ease(EaseType.easeInExpo, 2f * x) / 2f : 0.5f + Ease(EaseType.easeOutExpo, 2f * x - 1f) / 2f;
             default: return x;
         }
     }
