@@ -1,4 +1,5 @@
 // Main scene: jobs M1-M13 (maid viewer, lobby, character list, shop, choose-character scene).
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using GamePlay;
@@ -30,18 +31,21 @@ public class MainSceneTests : GameTest
         return owner.GetComponentsInChildren<Transform>(true).First(t => t.name == name);
     }
 
-    static Quaternion[] ChainPose()
+    // the hair and skirt chains' bones
+    static IEnumerable<Transform> ChainBones()
     {
-        return All<TBoneHair>().SelectMany(h => h.GetComponentsInChildren<Transform>())
-            .Where(t => t.name.StartsWith("_yure_")).Select(t => t.localRotation).ToArray();
+        return All<TBoneHair>().SelectMany(h => h.GetComponentsInChildren<Transform>()).Where(t => t.name.StartsWith("_yure_"));
     }
 
-    // each hair and skirt segment: the distance from a _yure_ bone to the next
+    static Quaternion[] ChainPose()
+    {
+        return ChainBones().Select(t => t.localRotation).ToArray();
+    }
+
+    // each segment: the distance from a chain bone to the next
     static float[] ChainLengths()
     {
-        return All<TBoneHair>().SelectMany(h => h.GetComponentsInChildren<Transform>())
-            .Where(t => t.name.StartsWith("_yure_") && t.childCount > 0)
-            .Select(t => Vector3.Distance(t.position, t.GetChild(0).position)).ToArray();
+        return ChainBones().Where(t => t.childCount > 0).Select(t => Vector3.Distance(t.position, t.GetChild(0).position)).ToArray();
     }
 
     static void Unlock(string name)
@@ -231,14 +235,16 @@ public class MainSceneTests : GameTest
         Assert.Equal("0", SimpleJSON.JSONNode.LoadFromFile(data + "/save.dat")["gold"].Value);
 
         // an unreadable save starts again from 0, written anew; a saved gold is shown
-        File.WriteAllText(data + "/save.dat", "not json");
-        SceneManager.LoadScene("MainScene");
-        Frames(2);
+        void ReopenWithSave(string save)
+        {
+            File.WriteAllText(data + "/save.dat", save);
+            SceneManager.LoadScene("MainScene");
+            Frames(2);
+        }
+        ReopenWithSave("not json");
         Assert.Equal("0", TextOf(Get<GirlSpace_UILobby>(), "_textGold"));
         Assert.Equal("0", SimpleJSON.JSONNode.LoadFromFile(data + "/save.dat")["gold"].Value);
-        File.WriteAllText(data + "/save.dat", "{\"gold\":\"250\"}");
-        SceneManager.LoadScene("MainScene");
-        Frames(2);
+        ReopenWithSave("{\"gold\":\"250\"}");
         GirlSpace_UILobby lobby = Get<GirlSpace_UILobby>();
         Assert.Equal("250", TextOf(lobby, "_textGold"));
         lobby.ChangeModeVR();
