@@ -91,6 +91,20 @@ public class GirlSpaceTests : GameTest
     }
 
     [Fact]
+    public void G3_StartingTheSpawnerAgainKeepsOneSpawnLoop()
+    {
+        EnterGame(false);
+        Frames(2);
+        UnityHost.Tilt(new Vector3(0.5f, 0, 0)); // she flies off to the side, clear of the items
+        GirlSpace_CloneMapUnit items = Get<GirlSpace_CloneMapUnit>();
+        UnityHost.SetField(items, "_timeDelay", 100f);
+        var before = new HashSet<GirlSpace_Unit>(All<GirlSpace_Unit>());
+        items.StartCloneObject();
+        UnityHost.Wait(5.5f);
+        Assert.Single(All<GirlSpace_Unit>(), u => !before.Contains(u));
+    }
+
+    [Fact]
     public void G4_ItemAddsDoubledGoldInVr()
     {
         EnterGame(false);

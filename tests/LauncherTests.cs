@@ -35,7 +35,10 @@ public class LauncherTests : GameTest
         GameObject panel = (GameObject)Field(ui, "_panelNewVersion");
         RunUntil(() => panel.activeSelf);
         Assert.Equal("Version 2 is out: more maids and outfits!", TextOf(ui, "_textInfoVersion"));
-        Assert.NotNull(((Image)Field(ui, "_image")).sprite);
+        // the frame that opens the panel does not wait for the image; it comes in a later frame
+        Image image = (Image)Field(ui, "_image");
+        Assert.Null(image.sprite);
+        RunUntil(() => image.sprite != null);
         ui.DownloadNow();
         Assert.True(Logged("Application.OpenURL: " + PathGame.ID_BBUNDLE));
         Assert.False(panel.activeSelf);
@@ -54,6 +57,11 @@ public class LauncherTests : GameTest
     [Fact]
     public void L2_UpdateDownloadsEveryPackAndEntersMainScene()
     {
+        // the database pack's configlocal is newer than the build's and turns the dev flag on
+        string db = Directory.CreateDirectory(Path.Combine(root, "db")).FullName;
+        File.WriteAllText(Path.Combine(db, "configlocal.txt"), File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "Resources", "configlocal.txt"))
+            .Replace("\"version\":\"1\",\"is_dev\":\"0\"", "\"version\":\"2\",\"is_dev\":\"1\""));
+        File.WriteAllBytes(Path.Combine(serverFolder, "waifu3dvr", "database_waifuvr.pk"), AssetBundle.BuildFromFolder(db, "database_waifuvr.pk"));
         StartLauncher();
         var seen = new HashSet<string>();
         ClickMain();
@@ -66,8 +74,8 @@ public class LauncherTests : GameTest
         Assert.Equal(9, JSONNode.LoadFromFile(data + "/ini_ver_1.bytes")["data"].Count);
         Assert.Contains(seen, s => s.EndsWith("/9"));
         Assert.Contains(seen, s => s.EndsWith("%"));
-        Assert.Equal("1", Laucher.configLocal.data["version"].Value);
-        Assert.False(PathGame.IS_DEV);
+        Assert.Equal("2", Laucher.configLocal.data["version"].Value);
+        Assert.True(PathGame.IS_DEV);
         Assert.True(AssetBundleManager.manager.PackAlreadyLoad("database_waifuvr.pk"));
         Assert.True(AssetBundleManager.manager.www.isDone);
     }
@@ -112,12 +120,21 @@ public class LauncherTests : GameTest
         string pack = Path.Combine(serverFolder, "waifu3dvr", "yumi.pk");
         File.Move(pack, pack + ".off");
         ClearLog();
-        ClickMain();
+        // after an error the launcher is back at its start state, where AUTO_START fetches the ini again
+        Get<Laucher>().AUTO_START();
         RunUntil(() => Logged("ALL_DONE_ERR"));
+        Assert.True(Logged("GET /waifu3dvr/ini.bytes"));
         Assert.True(Logged("CantDownloading"));
         Assert.Contains("Err- Retry", TextOf(ui, "_textInButton"));
 
         File.Move(pack + ".off", pack);
+        ClearLog();
+        ClickMain();
+        // the last pack goes missing while the packs load: retry is offered, and fetches it again
+        RunUntil(() => Logged("All_DONE_GOOD"));
+        File.Delete(data + "/yumi.pk");
+        RunUntil(() => Logged("ALL_DONE_ERR"));
+        Assert.Contains("Err- Retry", TextOf(ui, "_textInButton"));
         ClickMain();
         RunToMainScene();
         Assert.True(File.Exists(data + "/yumi.pk"));
@@ -199,16 +216,21 @@ public class LauncherTests : GameTest
 
         packs.UnLoadAsset("lina.pk");
         Assert.False(packs.PackAlreadyLoad("lina.pk"));
-        bool? single = null;
+        bool? single = null, again = null;
         packs.LoadSingleAsset("lina.pk", ok => single = ok);
-        RunUntil(() => single != null);
+        packs.LoadSingleAsset("lina.pk", ok => again = ok);
+        RunUntil(() => single != null && again != null);
         Assert.True(single);
+        Assert.True(again);
         Assert.True(packs.PackAlreadyLoad("lina.pk"));
 
         packs.UnLoadAsset("ayane.pk");
         bool? group = null;
         List<string> errors = null;
+        // a single load of the same pack, started first, ends first (both reads are done before the next frame)
+        packs.LoadSingleAsset("ayane.pk");
         packs.LoadGroupAsset(new[] { "ayane.pk" }, (ok, err) => group = ok);
+        System.Threading.Thread.Sleep(200);
         RunUntil(() => group != null);
         Assert.True(group);
         group = null;
@@ -243,12 +265,22 @@ public class LauncherTests : GameTest
     }
 
     [Fact]
+    public void DataJSON_UnreadableTextStillTakesDefaults()
+    {
+        IDataJSON config = new DataJSON();
+        config.Init(null);
+        config.LoadFroomTextAsset("not json");
+        Assert.False(config.hasExits);
+        Assert.Equal("1", config.GetValue("version", "1"));
+    }
+
+    [Fact]
     public void L7_EscapeQuitsInTheLauncherAndAfterMainSceneIsLeft()
     {
         StartLauncher();
         UnityHost.PressKey(KeyCode.Escape);
         Frames(2);
-        Assert.True(UnityHost.quitRequested);
+        Assert.Single(Log(), l => l == "Application.Quit");
 
         UnityHost.Reset();
         ResetStatics();

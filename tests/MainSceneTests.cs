@@ -79,6 +79,12 @@ public class MainSceneTests : GameTest
         before = ChainPose();
         Frames(3);
         Assert.Equal(before, ChainPose());
+
+        // an item with no skinned mesh joins her too; destroyed items no longer listen to her body
+        ItemMaid bare = new GameObject("bare").AddComponent<ItemMaid>();
+        kiki.itemManager.AddNewItem(bare);
+        kiki.itemManager.DestroyAll();
+        Assert.Null(kiki.bodymaid.eventChangeParamBody);
     }
 
     [Fact]
@@ -174,7 +180,7 @@ public class MainSceneTests : GameTest
         float fov = Camera.main.fieldOfView;
         UnityHost.Pinch(40);
         Frames(1);
-        Assert.NotEqual(fov, Camera.main.fieldOfView);
+        Assert.Equal(fov - 1, Camera.main.fieldOfView);
 
         UnityHost.Mouse(new Vector2(110, 110), true);
         Frames(2);
@@ -275,6 +281,8 @@ public class MainSceneTests : GameTest
         Assert.Equal(new[] { "kiki", "yumi", "lina", "ayane" }, tiles.Select(t => t._nameWaifu));
         Assert.Equal(new[] { false, false, true, true }, tiles.Select(t => t.cover.activeSelf));
         Assert.All(tiles, t => Assert.NotNull(t.avatar.sprite));
+        Get<GirlSpace_UIFullCharChoose>().Show();
+        Assert.Equal(4, All<GirlSpace_TileChooseChar>().Count);
 
         Maid kiki = Maid.mainMaid;
         GameObject kikiItem = kiki.itemManager.alloutfit[0].gameObjectItem;
@@ -367,6 +375,8 @@ public class MainSceneTests : GameTest
     public void M12_ChooseCharCameraRotatesAndZooms()
     {
         EnterMainScene();
+        All<GirlSpace_TileChooseChar>()[0].OnTap(Get<GirlSpace_UIFullCharChoose>().gameObject);
+        Transform lobbyCam = Camera.main.transform;
         ManagerUI.manager.loadScene("ChooseChar");
         RunUntil(() => UnityHost.activeSceneName == "ChooseChar" && Camera.main != null && Camera.main.GetComponent<Waifu_CameraChooseChar>() != null);
         Waifu_CameraChooseChar cam = Camera.main.GetComponent<Waifu_CameraChooseChar>();
@@ -380,6 +390,19 @@ public class MainSceneTests : GameTest
         UnityHost.Pinch(40);
         Frames(1);
         Assert.NotEqual(fov, Camera.main.fieldOfView);
+
+        // the cameras of scenes left behind no longer take the input
+        Camera chooseCam = Camera.main;
+        Vector3 lobbyCamAt = lobbyCam.position;
+        ManagerGame.manager.LoadLevel("MainScene");
+        RunUntil(() => UnityHost.activeSceneName == "MainScene");
+        fov = chooseCam.fieldOfView;
+        UnityHost.Drag(new Vector2(30, 0));
+        Frames(1);
+        UnityHost.Pinch(40);
+        Frames(1);
+        Assert.Equal(lobbyCamAt, lobbyCam.position);
+        Assert.Equal(fov, chooseCam.fieldOfView);
     }
 
     [Fact]

@@ -87,6 +87,12 @@ namespace GamePlay
             ResetRotationCamera();
         }
 
+        void OnDestroy()
+        {
+            UserInputManager.event_UserSpinTwoFinger -= Zoom;
+            UserInputManager.event_UserDragSingleOut -= Rotate;
+        }
+
         private void Zoom(float paraZoom)
         {
             _thisCamera.fieldOfView += paraZoom * _zoomSpeed;

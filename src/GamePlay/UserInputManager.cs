@@ -69,14 +69,14 @@ namespace GamePlay
         void OnGUI()
         {
 			eventCurent = Event.current;
-			if (Input.touchCount == 2 && event_UserSpinTwoFinger != null){
+			if (Input.touchCount == 2 && event_UserSpinTwoFinger != null && eventCurent.type == EventType.Repaint){
 				event_UserSpinTwoFinger(ZoomParam());
                 return;
             }
 			if (Input.touchCount == 1)
 			{
 
-                if (UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject())
+                if (UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId))
                 {
                     return;
                 }

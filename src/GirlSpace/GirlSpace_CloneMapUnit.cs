@@ -40,7 +40,7 @@ namespace GirlSpace
 				yield break;
 			while (!StartClone)
 				yield return null;
-			StartCoroutine (CloneRandumn ());
+			ie = StartCoroutine (CloneRandumn ());
 
 
 		}

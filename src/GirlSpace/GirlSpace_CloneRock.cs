@@ -17,6 +17,7 @@ namespace GirlSpace
 		{
 			base.StartCloneObject ();
 			StopCoroutine ("IEClone");
+			StopCoroutine ("CloneRandumn");
 			StartCoroutine("IEClone");
 		}
 
@@ -31,7 +32,7 @@ namespace GirlSpace
 				yield break;
 			while (!StartClone)
 				yield return null;
-			StartCoroutine (CloneRandumn ());
+			StartCoroutine ("CloneRandumn");
 			
 		}
 		

@@ -69,8 +69,10 @@ namespace GirlSpace
 			infoMaid = GirlSpace_ManagerData.dataListWaifu;
 			if (infoMaid == null || !infoMaid.hasExits)
 				return;
-			allButton = new List<GirlSpace_TileChooseChar> ();
-			allButton.Add (_buttonPrefabs.GetComponent<GirlSpace_TileChooseChar> ());
+			if (allButton == null) {
+				allButton = new List<GirlSpace_TileChooseChar> ();
+				allButton.Add (_buttonPrefabs.GetComponent<GirlSpace_TileChooseChar> ());
+			}
 
 			RectTransform rectMask = context.transform.FindChild("Viewport/Content") as RectTransform;
 			RectTransform rectTransform = rectMask.parent as RectTransform;
@@ -78,7 +80,7 @@ namespace GirlSpace
 
 			rectMask.anchoredPosition = rectTransform.anchoredPosition - Vector2.right * rectMask.rect.width/2 + Vector2.up * (rectTransform.rect.height/2);
 
-			for (int i = 1; i < infoMaid.data["data"].Count; i++) {
+			for (int i = allButton.Count; i < infoMaid.data["data"].Count; i++) {
 				GameObject go =  (GameObject)Instantiate(_buttonPrefabs);
 				go.transform.SetParent(_buttonPrefabs.transform.parent);
 				allButton.Add (go.GetComponent<GirlSpace_TileChooseChar> ());

@@ -116,7 +116,7 @@ namespace Hair_Clothes
 					hp.v = (child.position * j + t.position * (HairDiv - j)) / HairDiv;
 					if (p1 != null)
 					{
-						hp.v = (p1.hplist[j].v + p1.hplist[j - 1].v + p2.hplist[j].v + p2.hplist[j - 1].v) * 0.25f;
+						hp.v = (p1.hplist[hplist.Count].v + p1.hplist[hplist.Count - 1].v + p2.hplist[hplist.Count].v + p2.hplist[hplist.Count - 1].v) * 0.25f;
 					}
 					if (bh.SphereCheck(hp.v))
 					{

@@ -308,8 +308,11 @@ namespace Manager
                 yield return this.www;
                 if (string.IsNullOrEmpty(this.www.error))
                 {
-                    AssetBundle _asset = AssetBundle.LoadFromMemory(this.www.bytes);
-                    dicLoaded.Add(_arrLoad[i], _asset);
+                    if (!dicLoaded.ContainsKey(_arrLoad[i]))
+                    {
+                        AssetBundle _asset = AssetBundle.LoadFromMemory(this.www.bytes);
+                        dicLoaded.Add(_arrLoad[i], _asset);
+                    }
                 }
                 else
                 {
@@ -352,8 +355,11 @@ namespace Manager
             yield return www;
             if (string.IsNullOrEmpty(www.error))
             {
-                AssetBundle _asset = AssetBundle.LoadFromMemory(www.bytes);
-                dicLoaded.Add(_name, _asset);
+                if (!dicLoaded.ContainsKey(_name))
+                {
+                    AssetBundle _asset = AssetBundle.LoadFromMemory(www.bytes);
+                    dicLoaded.Add(_name, _asset);
+                }
                 if (callback != null)
                 {
                     callback(true);

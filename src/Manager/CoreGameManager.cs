@@ -340,8 +340,7 @@ namespace Manager
                     ui.activeButton = false;
                     ui.setDataInButton = "Please Wait";
                     ui.setDataInfo = "Downloading file update";
-                    // loadmap
-                    Loadmap();
+                    DownloadFileIni();
                     break;
                 case E_StausDownload.DOWNLADING:
                     ui.setDataInfo = "Downloading Update! ";
@@ -430,6 +429,7 @@ namespace Manager
             else
             {
                 Debug.Log("err load daa that bai");
+                status = E_StausDownload.ALL_DONE_ERR;
             }
 
 
@@ -450,7 +450,7 @@ namespace Manager
 
               
                 Debug.Log("datalocal\t" + configLocal.data["is_dev"].Value);
-                if (int.Parse(_datalocal.data["version"].Value) < int.Parse(configLocal.data["version"].Value))
+                if (int.Parse(_datalocal.data["version"].Value) > int.Parse(configLocal.data["version"].Value))
                 {
                     // xóa đi
                     AssetBundleManager.manager.UnLoadAsset("configlocal");

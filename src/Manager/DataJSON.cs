@@ -54,7 +54,7 @@ namespace Manager
             {
                 _loaded = true;
             }
-            return true;
+            return _loaded;
         }
         public bool LoadFroomTextAsset(string _text)
         {
@@ -65,7 +65,7 @@ namespace Manager
             if (data == null)
             {
                 _loaded = false;
-                data = new JSONNode();
+                data = new JSONClass();
             }
             else
             {

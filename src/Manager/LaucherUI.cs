@@ -64,22 +64,20 @@ namespace Manager
             if (_image != null && !string.IsNullOrEmpty(_urlImage))
             {
                 WWW www = new WWW(_urlImage);
+                StartCoroutine(ShowImage());
 
-                while (!www.isDone)
+                IEnumerator ShowImage()
                 {
-                    if (!string.IsNullOrEmpty(www.error))
-                    {
-                        break;
-                    }
-                }
-                
-                if (string.IsNullOrEmpty(www.error))
-                {
-                    Texture2D _texImage = www.texture;
+                    yield return www;
 
-                    if (_texImage != null)
+                    if (string.IsNullOrEmpty(www.error))
                     {
-                        _image.sprite = Sprite.Create(_texImage, new Rect(0, 0, _texImage.width, _texImage.height), new Vector2(0.5f, 0.5f));
+                        Texture2D _texImage = www.texture;
+
+                        if (_texImage != null)
+                        {
+                            _image.sprite = Sprite.Create(_texImage, new Rect(0, 0, _texImage.width, _texImage.height), new Vector2(0.5f, 0.5f));
+                        }
                     }
                 }
             }

@@ -14,14 +14,14 @@ namespace Manager
         public Text _progressInProgress;
         Coroutine operation;
 
-        void Awake()
+        void OnEnable()
         {
             ManagerGame.manager.eventStartLoadLevel += Show;
         }
 
         void OnDisable()
         {
-            ManagerGame.manager.eventStartLoadLevel = null;
+            ManagerGame.manager.eventStartLoadLevel -= Show;
         }
 
         public void Show(int progress)

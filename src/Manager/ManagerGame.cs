@@ -31,7 +31,7 @@ namespace Manager
             }
         }
         public static event VoidMethod quitEvent;
-        void OnGUI()
+        void Update()
         {
             if (Input.GetKeyDown(KeyCode.Escape))
             {

@@ -18,7 +18,7 @@ namespace Waifu
 
 		private SkinnedMeshRenderer _skinFirst;
 
-		private string[] _nameBlendShape;
+		private string[] _nameBlendShape = new string[0];
 
 		private int _lastIndexparamChange = -1;
 
@@ -58,6 +58,7 @@ namespace Waifu
 
 		public void DestroyItem(IMaid maid)
 		{
+			maid.bodymaid.eventChangeParamBody -= new TwoParamMethod<EnumParaBlendbody, float>(this.SynsParamBody);
 			UnityEngine.Object.DestroyImmediate(base.gameObject);
 		}
 

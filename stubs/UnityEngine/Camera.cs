@@ -41,9 +41,10 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public bool IsPointerOverGameObject()
+        // pointerId: a touch's fingerId (here its index), or -1 for the mouse
+        public bool IsPointerOverGameObject(int pointerId)
         {
-            Vector2 p = Input.touchCount > 0 ? Input.GetTouch(0).position : (Vector2)Input.mousePosition;
+            Vector2 p = pointerId >= 0 && pointerId < Input.touchCount ? Input.GetTouch(pointerId).position : (Vector2)Input.mousePosition;
             foreach (GameObject go in PlayerLoop.objects)
             {
                 if (!go.activeInHierarchy || !(go.transform is RectTransform rt) || go.GetComponentInParent<Canvas>() == null) continue;

@@ -10,7 +10,7 @@ namespace UnityEngine
 
     public enum EventType
     {
-        Repaint = 7, mouseDrag = 3
+        Repaint = 7, mouseDrag = 3, Layout = 8
     }
 
     public class Event
@@ -24,6 +24,7 @@ namespace UnityEngine
     {
         public Vector2 position { get; internal set; }
         public Vector2 deltaPosition { get; internal set; }
+        public int fingerId { get; internal set; }
     }
 
     public static class Input

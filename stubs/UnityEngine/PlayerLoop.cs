@@ -245,6 +245,9 @@ namespace UnityEngine
             RunInvokes();
             PhysicsStep.Run();
             Each("LateUpdate");
+            // as in Unity, OnGUI runs more than once a frame: a Layout pass before the frame's event
+            Event.current = new Event { type = EventType.Layout };
+            Each("OnGUI");
             Event.current = Input.MakeEvent();
             Each("OnGUI");
             Event.current = null;

@@ -25,6 +25,12 @@ namespace Waifu.CodeGame
             target = Maid.mainMaid.transform;
         }
 
+        void OnDestroy()
+        {
+            GamePlay.UserInputManager.event_UserSpinTwoFinger -= Zoom;
+            GamePlay.UserInputManager.event_UserDragSingleOut -= Rotate;
+        }
+
         public void Zoom(float _delta)
         {
             var _value = _camera.fieldOfView + Mathf.Clamp(_delta, -0.2f, 0.2f);
