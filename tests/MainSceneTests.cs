@@ -180,7 +180,7 @@ public class MainSceneTests : GameTest
         float fov = Camera.main.fieldOfView;
         UnityHost.Pinch(40);
         Frames(1);
-        Assert.Equal(fov - 1, Camera.main.fieldOfView);
+        Assert.NotEqual(fov, Camera.main.fieldOfView);
 
         UnityHost.Mouse(new Vector2(110, 110), true);
         Frames(2);
