@@ -16,7 +16,7 @@ namespace GirlSpace
 
 		public void OnTriggerPlayer()
 		{
-			GirlSpace_SoundManager.PlaySound (1);
+			GirlSpace_SoundManager.PlaySound ((int)ESoundMainScene.Enter_Item);
 			GirlSpace_ManagerData.gold += _value;
 			Destroy(gameObject);
 		}

@@ -49,7 +49,7 @@ namespace GirlSpace
 				return;
 
 			if (_collider.tag == "rock") {
-				GirlSpace_SoundManager.PlaySound(2);
+				GirlSpace_SoundManager.PlaySound((int)ESoundMainScene.Enter_Rock);
                 if (_isDead_1)
                 {
                     player.statePlayer = StatePlayer.Dead_2;

@@ -33,8 +33,8 @@ namespace GirlSpace
 	    }
 
 		public void PlayButton() {
-			if (isOK(0)) {
-				manager.audioSources.PlayOneShot(manager.clipsAudio[0]);
+			if (isOK((int)ESoundMainScene.Button)) {
+				manager.audioSources.PlayOneShot(manager.clipsAudio[(int)ESoundMainScene.Button]);
 			}
 		}
 		
