@@ -45,8 +45,7 @@ namespace Waifu
 			foreach (EnumParaBlendbody type in Enum.GetValues(typeof(EnumParaBlendbody)))
 			{
 				string key = type.ToString();
-				bool listed = paramSet[key] != null;
-				if (listed)
+				if (paramSet[key] != null)
 				{
 					float value = paramSet[key].AsFloat;
 					this._skin.SetBlendShapeWeight(this._skin.sharedMesh.GetBlendShapeIndex(key), value);

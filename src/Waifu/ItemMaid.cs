@@ -66,10 +66,9 @@ namespace Waifu
 		{
 			if (this.render != null)
 			{
-				Renderer[] renderers = this.render;
-				for (int i = 0; i < renderers.Length; i++)
+				for (int i = 0; i < this.render.Length; i++)
 				{
-					renderers[i].enabled = isShow;
+					this.render[i].enabled = isShow;
 				}
 			}
 		}
@@ -77,8 +76,7 @@ namespace Waifu
 		public virtual void SetCorectParaBlendShape()
 		{
 			this._skinFirst = base.GetComponentInChildren<SkinnedMeshRenderer>();
-			bool hasSkin = this._skinFirst != null;
-			if (hasSkin)
+			if (this._skinFirst != null)
 			{
 				Mesh sharedMesh = this._skinFirst.sharedMesh;
 				this._nameBlendShape = new string[sharedMesh.blendShapeCount];
@@ -91,17 +89,15 @@ namespace Waifu
 
 		private void SynsParamBody(EnumParaBlendbody _type, float _param)
 		{
-			bool isLast = _type.ToString() == this._lastParamBlenShapeChange;
-			if (isLast)
+			if (_type.ToString() == this._lastParamBlenShapeChange)
 			{
-				this._skinFirst.SetBlendShapeWeight(this._lastIndexparamChange, _param + (float)this._extent);
+				this._skinFirst.SetBlendShapeWeight(this._lastIndexparamChange, _param + this._extent);
 			}
 			else
 			{
 				for (int i = 0; i < this._nameBlendShape.Length; i++)
 				{
-					bool matches = _type.ToString() == this._nameBlendShape[i];
-					if (matches)
+					if (_type.ToString() == this._nameBlendShape[i])
 					{
 						this._lastIndexparamChange = i;
 						this._lastParamBlenShapeChange = this._nameBlendShape[i];
@@ -115,11 +111,9 @@ namespace Waifu
 		public virtual void Init(IItemMaidManager manager)
 		{
 			Hair_Clothes.TBoneHair boneHair = base.transform.GetComponentInChildren<Hair_Clothes.TBoneHair>();
-			bool hasBoneHair = boneHair != null;
-			if (hasBoneHair)
+			if (boneHair != null)
 			{
-				bool isHair = boneHair._isHair;
-				if (isHair)
+				if (boneHair._isHair)
 				{
 					boneHair.Init(manager.maid.tBodyHitHair);
 				}
@@ -130,8 +124,7 @@ namespace Waifu
 			}
 			this.render = base.transform.GetComponentsInChildren<Renderer>();
 			this.SetCorectParaBlendShape();
-			bool hasMaid = manager.maid != null;
-			if (hasMaid)
+			if (manager.maid != null)
 			{
 				Dictionary<string, float> paraBlendShape = manager.maid.bodymaid.paraBlendShape;
 				bool synced = false;
@@ -139,8 +132,7 @@ namespace Waifu
 				{
 					for (int j = 0; j < this._nameBlendShape.Length; j++)
 					{
-						bool matches = this._nameBlendShape[j] == enumParaBlendbody.ToString();
-						if (matches)
+						if (this._nameBlendShape[j] == enumParaBlendbody.ToString())
 						{
 							this.SynsParamBody(enumParaBlendbody, paraBlendShape[this._nameBlendShape[j]]);
 							synced = true;

@@ -32,8 +32,7 @@ namespace Waifu
 			int nextStart = 0;
 			for (int i = startRun; i < _bodyMaid.listBone.Length; i++)
 			{
-				bool sameName = _bodyMaid.listBone[i].name == _itemTrans.name;
-				if (sameName)
+				if (_bodyMaid.listBone[i].name == _itemTrans.name)
 				{
 					ItemBoneInfo itemBoneInfo = new ItemBoneInfo();
 					itemBoneInfo.idInListMaidTBody = i;
@@ -46,14 +45,11 @@ namespace Waifu
 			for (int j = 0; j < _itemTrans.childCount; j++)
 			{
 				Transform child = _itemTrans.GetChild(j);
-				bool isOther = child != null && child != _itemTrans;
-				if (isOther)
+				if (child != null && child != _itemTrans)
 				{
-					bool isBone = child.name[0] == 'B' || child.name[0] == 'm' || child.name[0] == 'F' || child.name[0] == 'M';
-					if (isBone)
+					if (child.name[0] == 'B' || child.name[0] == 'm' || child.name[0] == 'F' || child.name[0] == 'M')
 					{
-						bool notEnd = !child.name.EndsWith("end");
-						if (notEnd)
+						if (!child.name.EndsWith("end"))
 						{
 							this.FindListTranCorrect(ref _listBind, _bodyMaid, child, nextStart);
 						}
@@ -64,8 +60,7 @@ namespace Waifu
 
 		private void LateUpdate()
 		{
-			bool isEmpty = this._listBoneConnect == null || this._listBoneConnect.Count == 0;
-			if (!isEmpty)
+			if (this._listBoneConnect != null && this._listBoneConnect.Count != 0)
 			{
 				foreach (ItemBoneInfo itemBoneInfo in this._listBoneConnect)
 				{
@@ -81,8 +76,7 @@ namespace Waifu
 
 		private void CoppyTrans(Transform _copy, Transform _paste)
 		{
-			bool missing = !_copy || !_paste;
-			if (!missing)
+			if (_copy && _paste)
 			{
 				_paste.position = _copy.position;
 				_paste.localScale = _copy.localScale;
@@ -95,12 +89,7 @@ namespace Waifu
 		{
 			foreach (ItemBoneInfo itemBoneInfo in this._listBoneConnect)
 			{
-				Debug.LogError(string.Concat(new object[]
-				{
-					itemBoneInfo.idInListMaidTBody,
-					"\t",
-					itemBoneInfo.transBinded.name
-				}));
+				Debug.LogError(itemBoneInfo.idInListMaidTBody + "\t" + itemBoneInfo.transBinded.name);
 			}
 		}
 	}

@@ -36,8 +36,7 @@ namespace Waifu
 		{
 			foreach (IItemMaid itemMaid in this.alloutfit)
 			{
-				bool matches = itemMaid.typeOutfit == typeOutfit;
-				if (matches)
+				if (itemMaid.typeOutfit == typeOutfit)
 				{
 					return itemMaid.gameObjectItem;
 				}
@@ -49,8 +48,7 @@ namespace Waifu
 		{
 			foreach (IItemMaid itemMaid in this.alloutfit)
 			{
-				bool matches = itemMaid.typeOutfit == typeOutfit;
-				if (matches)
+				if (itemMaid.typeOutfit == typeOutfit)
 				{
 					return itemMaid.skinMeshRender;
 				}
@@ -62,8 +60,7 @@ namespace Waifu
 		{
 			for (int i = 0; i < this.alloutfit.Count; i++)
 			{
-				bool isMissing = this.alloutfit[i] == null;
-				if (isMissing)
+				if (this.alloutfit[i] == null)
 				{
 					this.alloutfit.RemoveAt(i);
 					i--;
@@ -91,8 +88,7 @@ namespace Waifu
 		{
 			for (int i = 0; i < this.alloutfit.Count; i++)
 			{
-				bool exists = this.alloutfit[i] != null;
-				if (exists)
+				if (this.alloutfit[i] != null)
 				{
 					this.alloutfit[i].DestroyItem(this.maid);
 				}
@@ -104,8 +100,7 @@ namespace Waifu
 		{
 			for (int i = 0; i < this.alloutfit.Count; i++)
 			{
-				bool exists = this.alloutfit[i] != null;
-				if (exists)
+				if (this.alloutfit[i] != null)
 				{
 					this.alloutfit[i].HideShowItem(this.maid, isShow);
 				}
