@@ -131,7 +131,7 @@ namespace Hair_Clothes
 					hp.len = (hp.v - prevPos).magnitude;
 					hp.lenxlen = hp.len * hp.len;
 					hp.SegLength = (t.position - hp.v).magnitude;
-					if (hp.SegLength <= 0.0)
+					if (hp.SegLength <= 0f)
 					{
 						UnityEngine.Debug.LogError("hp seg len==0");
 					}
@@ -141,7 +141,7 @@ namespace Hair_Clothes
 					hp.invQ = Quaternion.Inverse(t.localRotation);
 					hp.vec_up = hp.t.up;
 					hp.rotRev = 90f;
-					if (t.transform.right.y < 0.0)
+					if (t.transform.right.y < 0f)
 					{
 						boXREV = true;
 					}
@@ -285,7 +285,7 @@ namespace Hair_Clothes
 			{
 				thp = hplist[i];
 				Vector3 diff = thp.v - hplist[i - 1].v;
-				if ((float)diff.sqrMagnitude > thp.lenxlen)
+				if (diff.sqrMagnitude > thp.lenxlen)
 				{
 					float dist = diff.magnitude;
 					Vector3 clamped = hplist[i - 1].v + diff / dist * thp.len;
@@ -296,7 +296,7 @@ namespace Hair_Clothes
 					thp.v = clamped;
 				}
 				thp.Secchi = bh.SphereMove_hair2(ref thp.v, ref thp.g, thp.v_old);
-				if ((double)thp.v.y < (double)HitHeightY)
+				if (thp.v.y < HitHeightY)
 				{
 					thp.v.y = HitHeightY;
 					thp.g *= 0.9f;
@@ -321,7 +321,7 @@ namespace Hair_Clothes
 		{
 			thp = hplist[i];
 			Vector3 diff = thp.v - hplist[i - 1].v;
-			if ((float)diff.sqrMagnitude > thp.lenxlen)
+			if (diff.sqrMagnitude > thp.lenxlen)
 			{
 				float dist = diff.magnitude;
 				Vector3 clamped = hplist[i - 1].v + diff / dist * thp.len;
@@ -352,22 +352,21 @@ namespace Hair_Clothes
 				{
 					break;
 				}
-				Quaternion rotation;
-				rotation = default(Quaternion);
+				Quaternion rotation = default(Quaternion);
 				Vector3 segVec = hplist[seg * HairDiv + HairDiv].v - hplist[seg * HairDiv].v;
 				float magnitude = segVec.magnitude;
-				if (magnitude != 0.0)
+				if (magnitude != 0f)
 				{
 					scale = magnitude / hplist[seg * HairDiv + HairDiv].SegLength / scale;
-					if (scale <= 0.0)
+					if (scale <= 0f)
 					{
 						UnityEngine.Debug.LogError("scl<=0");
 					}
-					if (scale < 0.100000001490116)
+					if (scale < 0.1f)
 					{
 						scale = 0.1f;
 					}
-					if ((double)scale > 50.0)
+					if (scale > 50f)
 					{
 						scale = 50f;
 					}
