@@ -80,11 +80,10 @@ namespace Hair_Clothes
         public void LoadSphereFromFile(Transform t, string FileName)
         {
             tRoot = t;
-            MemoryStream mm = null;
             byte[] b = Resources.Load<TextAsset>("HitCheck/" + FileName).bytes;
 
 
-            mm = new MemoryStream(b);
+            MemoryStream mm = new MemoryStream(b);
             BinaryReader br = new BinaryReader(mm);
 
             string str = br.ReadString();
@@ -122,21 +121,21 @@ namespace Hair_Clothes
                 if (ts.t == null) Debug.LogError("Hit sphere t=null " + ts.pname);
                 spherelist.Add(ts);
 
-                GameObject t1 = new GameObject();
-                t1.transform.localScale = new Vector3(ts.len / num2, ts.len / num2, ts.len / num2);
-                t1.transform.parent = ts.t;
-                t1.transform.localPosition = ts.vs;
+                GameObject marker = new GameObject();
+                marker.transform.localScale = new Vector3(ts.len / num2, ts.len / num2, ts.len / num2);
+                marker.transform.parent = ts.t;
+                marker.transform.localPosition = ts.vs;
 
 
                 if (ts.RL != 0)
                 {
-                    t1.name = "SphereHIT_L";
+                    marker.name = "SphereHIT_L";
                 }
                 else
                 {
-                    t1.name = "SphereHIT_R";
+                    marker.name = "SphereHIT_R";
                 }
-                ts.tPtr = t1.transform;
+                ts.tPtr = marker.transform;
             }
             br.Close();
         }
@@ -294,9 +293,7 @@ namespace Hair_Clothes
         {
             foreach (THitSphere ptr in spherelist)
             {
-                Vector3 wv2 = ptr.wv;
-                Vector3 wv3 = v - wv2;
-                if (wv3.sqrMagnitude < ptr.lenxlen)
+                if ((v - ptr.wv).sqrMagnitude < ptr.lenxlen)
                 {
                     return true;
                 }
@@ -304,113 +301,110 @@ namespace Hair_Clothes
             return false;
         }
 
-        private bool flag = false;
-        private float num1;
+        private bool _hit = false;
+        private float _overlap;
         [SerializeField]
         private float num2 = 0.2f;
 
-        private Vector3 zero = Vector3.zero;
-        private Vector3 zero1 = Vector3.zero;
-        private Vector3 zero2 = Vector3.zero;
+        private Vector3 _pushSkirt = Vector3.zero;
+        private Vector3 _pushHair = Vector3.zero;
+        private Vector3 _moveHair = Vector3.zero;
 
         public bool SphereMove_skrt(ref Vector3 v, ref Vector3 g)
         {
-            zero = Vector3.zero;
-            flag = false;
-            num1 = 0.0f;
+            _pushSkirt = Vector3.zero;
+            _hit = false;
+            _overlap = 0.0f;
 
-            float num2 = 0.0f;
+            float damping = 0.0f;
             foreach (THitSphere ts in spherelist)
             {
-                Vector3 wv2 = ts.wv;
+                Vector3 pv = v - ts.wv;
 
-                Vector3 pv = v - wv2;
-
-                float len2 = ts.len * 1.99f;
-                if (pv.sqrMagnitude < (len2 * len2))
+                float reach = ts.len * 1.99f;
+                if (pv.sqrMagnitude < (reach * reach))
                 {
-                    float len3 = pv.magnitude;
-                    Vector3 normal = pv / len3;
-                    float len4 = (float)(1.0f - (len3 / len2));
+                    float dist = pv.magnitude;
+                    Vector3 normal = pv / dist;
+                    float depth = 1.0f - (dist / reach);
 
-                    num2 += len4;
-                    num1 += len4;
-                    zero += (normal * ts.len) * len4;
-                    flag = true;
+                    damping += depth;
+                    _overlap += depth;
+                    _pushSkirt += (normal * ts.len) * depth;
+                    _hit = true;
                 }
             }
 
-            MST = num1;
+            MST = _overlap;
 
-            if (num2 > 0.8f)
+            if (damping > 0.8f)
             {
-                num2 = 0.8f;
+                damping = 0.8f;
             }
 
-            g = g * (1.0f - num2);
+            g = g * (1.0f - damping);
 
-            if (num1 > 0.5f)
+            if (_overlap > 0.5f)
             {
-                float mst2 = num1 - 0.5f;
-                MST_v = zero * mst2;
+                float mst2 = _overlap - 0.5f;
+                MST_v = _pushSkirt * mst2;
                 v = v + MST_v;
             }
             else
             {
                 MST_v = Vector3.zero;
             }
-            return flag;
+            return _hit;
         }
 
         public bool SphereMove_hair2(ref Vector3 v, ref Vector3 g, Vector3 v_old)
         {
-            zero1 = Vector3.zero;
-            zero2 = Vector3.zero;
-            flag = false;
-            num1 = 0.0f;
+            _pushHair = Vector3.zero;
+            _moveHair = Vector3.zero;
+            _hit = false;
+            _overlap = 0.0f;
 
-            float num2 = 0.0f;
+            float damping = 0.0f;
             foreach (THitSphere ts in spherelist)
             {
-                Vector3 wv2 = ts.wv;
-                Vector3 pv = v - wv2;
+                Vector3 pv = v - ts.wv;
 
-                float len2 = ts.len * (float)(1.0f + (_TS.TestVal2 * 2.0f));
-                if (pv.sqrMagnitude < (len2 * len2))
+                float reach = ts.len * (1.0f + (_TS.TestVal2 * 2.0f));
+                if (pv.sqrMagnitude < (reach * reach))
                 {
-                    float len3 = pv.magnitude;
-                    pv = pv / len3;
+                    float dist = pv.magnitude;
+                    pv = pv / dist;
 
-                    float len4 = (float)(1.0f - (len3 / len2));
+                    float depth = 1.0f - (dist / reach);
 
-                    num2 += len4;
-                    num1 += len4;
-                    zero1 += (pv * ts.len) * len4;
+                    damping += depth;
+                    _overlap += depth;
+                    _pushHair += (pv * ts.len) * depth;
 
 
                     Vector3 a = ts.wv - ts.wv_old;
-                    zero2 += a * len4;
+                    _moveHair += a * depth;
 
 
-                    flag = true;
+                    _hit = true;
                 }
             }
 
 
-            float num4 = num2 * _TS.TestVal;
-            if (num4 > 0.8f)
+            float dampingHair = damping * _TS.TestVal;
+            if (dampingHair > 0.8f)
             {
-                num4 = 0.8f;
+                dampingHair = 0.8f;
             }
 
-            g = g * (1.0f - num4);
+            g = g * (1.0f - dampingHair);
 
-            if (num1 > 0.5)
+            if (_overlap > 0.5f)
             {
-                float mst2 = num1 - 0.5f;
-                v = v + zero1 * mst2;
+                float mst2 = _overlap - 0.5f;
+                v = v + _pushHair * mst2;
             }
-            return flag;
+            return _hit;
         }
     }
 
