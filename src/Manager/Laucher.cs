@@ -26,17 +26,17 @@ namespace Manager
             List<int> deletes = new List<int>();
             for (int i = 0; i < _myIni["data"].Count; i++)
             {
-                bool _exit = false;
+                bool _exists = false;
                 foreach (string _file in _files)
                 {
                     if (_myIni["data"][i]["name"].Value == Path.GetFileName(_file))
                     {
-                        _exit = true;
+                        _exists = true;
                     }
                 }
 
 
-                if (_exit == false)
+                if (_exists == false)
                 {
                     deletes.Add(i);
                 }
@@ -421,7 +421,7 @@ namespace Manager
                 {
                     configLocal = new DataJSON();
                     configLocal.Init(null);
-                    configLocal.LoadFroomTextAsset((Resources.Load<TextAsset>("configlocal") as TextAsset).text);
+                    configLocal.LoadFroomTextAsset(Resources.Load<TextAsset>("configlocal").text);
                     status = E_StausDownload.LOADING_MAP;
                 }
               
@@ -441,7 +441,7 @@ namespace Manager
             {
                 IDataJSON _datalocal = new DataJSON();
                 _datalocal.Init(null);
-                _datalocal.LoadFroomTextAsset((Resources.Load<TextAsset>("configlocal") as TextAsset).text);
+                _datalocal.LoadFroomTextAsset(Resources.Load<TextAsset>("configlocal").text);
 
                 
                 configLocal = new DataJSON();
@@ -522,20 +522,19 @@ namespace Manager
                 case DownloadStatus.OK:
 
 
-                    string _url = (string)_dataOption["url"];
-                    string length = Application.persistentDataPath + "/" + (string)_dataOption["name"];
-                    if (!IsInsideDataFolder(length))
+                    string _filePath = Application.persistentDataPath + "/" + (string)_dataOption["name"];
+                    if (!IsInsideDataFolder(_filePath))
                     {
                         Debug.Log("Không ghi vào thiết bị được" + (string)_dataOption["url"]);
                         return;
                     }
-                    if (!Directory.Exists(Path.GetDirectoryName(length)))
+                    if (!Directory.Exists(Path.GetDirectoryName(_filePath)))
                     {
-                        Directory.CreateDirectory(Path.GetDirectoryName(length));
+                        Directory.CreateDirectory(Path.GetDirectoryName(_filePath));
                     }
-                    File.WriteAllBytes(length, www.bytes);
+                    File.WriteAllBytes(_filePath, www.bytes);
 
-                    if (!File.Exists(length))
+                    if (!File.Exists(_filePath))
                     {
                         Debug.Log("Không ghi vào thiết bị được" + (string)_dataOption["url"]);
                         return;
