@@ -114,11 +114,8 @@ namespace GamePlay
                 else return;
             }
 
-            Vector3 target2D = Vector3.zero;
-
-            target2D = Vector3.SmoothDamp(thisTransform.position, _lookAtTarget.position + _offset.x * _lookAtTarget.right + _offset.y * Vector3.up + _offset.z * _lookAtTarget.forward, ref velocity, SMOOTH_TIME);
-            float dis = Vector3.SqrMagnitude(target2D - thisTransform.position);
-            thisTransform.position = Vector3.Slerp(thisTransform.position, target2D, 50 * Time.deltaTime);
+            Vector3 targetPos = Vector3.SmoothDamp(thisTransform.position, _lookAtTarget.position + _offset.x * _lookAtTarget.right + _offset.y * Vector3.up + _offset.z * _lookAtTarget.forward, ref velocity, SMOOTH_TIME);
+            thisTransform.position = Vector3.Slerp(thisTransform.position, targetPos, 50 * Time.deltaTime);
             thisTransform.forward = Vector3.Slerp(thisTransform.forward, _lookAtTarget.position + LockCameraExtent - thisTransform.position, Time.deltaTime * 10);
 
         }

@@ -38,15 +38,15 @@ namespace GamePlay
 
         public float ZoomParam()
         {
-            Touch t0 = Input.GetTouch(0);
-            Touch touchZero = Input.GetTouch(1);
+            Touch touchZero = Input.GetTouch(0);
+            Touch touchOne = Input.GetTouch(1);
             // Find the position in the previous frame of each touch.
-            Vector2 touchZeroPrevPos = t0.position - t0.deltaPosition;
-            Vector2 touchOnePrevPos = touchZero.position - touchZero.deltaPosition;
+            Vector2 touchZeroPrevPos = touchZero.position - touchZero.deltaPosition;
+            Vector2 touchOnePrevPos = touchOne.position - touchOne.deltaPosition;
 
             // Find the magnitude of the vector (the distance) between the touches in each frame.
             float prevTouchDeltaMag = (touchZeroPrevPos - touchOnePrevPos).magnitude;
-            float touchDeltaMag = (t0.position - touchZero.position).magnitude;
+            float touchDeltaMag = (touchZero.position - touchOne.position).magnitude;
 
             return Mathf.Clamp(prevTouchDeltaMag - touchDeltaMag, -1, 1);
         }

@@ -34,7 +34,7 @@ namespace Manager
             if (_slider != null)
             {
 
-                _slider.value = (float)progress;
+                _slider.value = progress;
             }
 
             if (_percent != null)

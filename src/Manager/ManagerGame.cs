@@ -62,7 +62,6 @@ namespace Manager
         {
             if (_listSceneLoad != null && _listSceneLoad.Length > 0)
             {
-                Scene _mainScene = SceneManager.GetSceneAt(0);
                 Aysn = SceneManager.LoadSceneAsync(_listSceneLoad);
                 while (!Aysn.isDone)
                 {

@@ -1,10 +1,6 @@
-// Stands in for Unity's engine: SceneManager, Scene and AsyncOperation (scenes are built by host-registered builders).
+// Stands in for Unity's engine: SceneManager and AsyncOperation (scenes are built by host-registered builders).
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-    }
-
     public static class SceneManager
     {
         public static void LoadScene(string sceneName) { PlayerLoop.pendingScene = sceneName; }
@@ -14,7 +10,6 @@ namespace UnityEngine.SceneManagement
             PlayerLoop.asyncLoads.Add(op);
             return op;
         }
-        public static Scene GetSceneAt(int index) { return new Scene(); }
     }
 }
 
