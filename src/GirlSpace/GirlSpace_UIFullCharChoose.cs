@@ -74,11 +74,11 @@ namespace GirlSpace
 				allButton.Add (_buttonPrefabs.GetComponent<GirlSpace_TileChooseChar> ());
 			}
 
-			RectTransform rectMask = context.transform.FindChild("Viewport/Content") as RectTransform;
-			RectTransform rectTransform = rectMask.parent as RectTransform;
-			rectMask.sizeDelta = new Vector2(rectTransform.rect.width / 3.3f * infoMaid.data["data"].Count, rectTransform.rect.height);
+			RectTransform rectContent = context.transform.FindChild("Viewport/Content") as RectTransform;
+			RectTransform rectViewport = rectContent.parent as RectTransform;
+			rectContent.sizeDelta = new Vector2(rectViewport.rect.width / 3.3f * infoMaid.data["data"].Count, rectViewport.rect.height);
 
-			rectMask.anchoredPosition = rectTransform.anchoredPosition - Vector2.right * rectMask.rect.width/2 + Vector2.up * (rectTransform.rect.height/2);
+			rectContent.anchoredPosition = rectViewport.anchoredPosition - Vector2.right * rectContent.rect.width/2 + Vector2.up * (rectViewport.rect.height/2);
 
 			for (int i = allButton.Count; i < infoMaid.data["data"].Count; i++) {
 				GameObject go =  (GameObject)Instantiate(_buttonPrefabs);
@@ -87,8 +87,8 @@ namespace GirlSpace
 			}
 
 			int index = 0;
-			foreach (SimpleJSON.JSONNode archivement in infoMaid.data["data"].Childs) {
-				allButton[index].Init(archivement["name"].Value, index);
+			foreach (SimpleJSON.JSONNode maid in infoMaid.data["data"].Childs) {
+				allButton[index].Init(maid["name"].Value, index);
 				index++;
 			}
 		}

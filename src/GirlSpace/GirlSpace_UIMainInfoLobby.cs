@@ -140,12 +140,12 @@ namespace GirlSpace
 			{
 				_TextCost.text = "<color=yellow>Unclock</color>";
 			}
-			var k = infoMaid.data ["data"] [PathGame.NAME_MAIN_MAID];
-			if (k == null) {
+			var info = infoMaid.data ["data"] [PathGame.NAME_MAIN_MAID];
+			if (info == null) {
 				return;
 			}
-			_textName.text = k ["name_show"].Value;
-			_textData.text = "Age :\t" + k ["age"].Value + "\nBlood Type :\t" + k ["blood_type"].Value;
+			_textName.text = info ["name_show"].Value;
+			_textData.text = "Age :\t" + info ["age"].Value + "\nBlood Type :\t" + info ["blood_type"].Value;
 		}
 
         private void OnLoadDataDone(bool isOK, Texture2D data)
