@@ -51,9 +51,9 @@ namespace GirlSpace
 
 		private void PlayEffectButton()
 		{
-			Animator c = GetComponent<Animator> ();
-			if (c != null) {
-				c.SetTrigger ("show");
+			Animator animator = GetComponent<Animator> ();
+			if (animator != null) {
+				animator.SetTrigger ("show");
 			}
 		}
 
